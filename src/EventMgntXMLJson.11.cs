@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Jayrock.Json;
+using Jayrock.Json.Conversion;
+using DalsaLix;
+
+namespace Event
+{
+    public partial class EventMgntXMLJson
+    {
+        /// <summary>
+        /// Checks each menu and drink marked for removal and returns JSON with Success "1" when
+        /// none conflict, "2" when at least one does, and "0" with the error text when a lookup
+        /// fails or the input cannot be parsed.
+        /// </summary>
+        public string CheckIsMenuAndDrinkAssigned(string vDelMenu, string vDelDrink, int vEventId)
+        {
+            try
+            {
+                ClearErrors();
+                string str_mtypeError = " ";
+                bool boo_mtypeError = false;
+                List<Dictionary<string, string>> mtypeError = new List<Dictionary<string, string>>();
+
+                Dictionary<string, string> MtypeError;
+
+                // vDelMenu must be a JSON array of objects carrying "occid" and "menuid"; a
+                // missing or non-numeric value throws and yields the Success "0" reply.
+                JsonArray json_array = JsonConvert.Import<JsonArray>(vDelMenu);
+                for (int k = 0; k < json_array.Length; k++)
+                {
+                    JsonObject res = JsonConvert.Import<JsonObject>(json_array[k].ToString());
+                    int vOccId = Convert.ToInt32(res["occid"]);
+                    int vMenuId = Convert.ToInt32(res["menuid"]);
+
+                    DataTable dtsss = ocEM.CheckOccMenuAllocate(vOccId, vMenuId, vEventId);
+                    // A null table means the lookup failed rather than found nothing, so it aborts
+                    // the whole check instead of letting the menu pass.
+                    if (dtsss == null)
+                    {
+                        throw (new Exception(ocEM.ErrorLog));
+                    }
+
+                    // Any row means the menu is still allocated on this occasion and cannot be
+                    // removed.
+                    if (dtsss.Rows.Count > 0)
+                    {
+
+                        string strmenuName = dtsss.Rows[0]["MenuName"].ToString();
+                        MtypeError = new Dictionary<string, string>();
+                        MtypeError.Add("MenuId", vMenuId.ToString());
+                        MtypeError.Add("MenuName", strmenuName);
+                        mtypeError.Add(MtypeError);
+                        boo_mtypeError = true;
+                    }
+                    else
+                    {
+                        DataTable dt1 = ocEM.GetOccMenu(vOccId);
+                        if (dt1 == null)
+                        {
+                            throw (new Exception(ocEM.ErrorLog));
+                        }
+                        // A menu that is not allocated still conflicts when it is the occasion's
+                        // only menu and guests attend, since removing it leaves them no choice.
+                        if (dt1.Rows.Count == 1)
+                        {
+
+                            DataTable dt2 = ocEM.GetOccAttendUser(vOccId, vEventId);
+                            if (dt2 == null)
+                            {
+                                throw (new Exception(ocEM.ErrorLog));
+                            }
+
+                            if (dt2.Rows.Count > 0)
+                            {
+
+                                // The name reported here is the MenuType of the single remaining
+                                // menu, not a MenuName column.
+                                string strmenutype = dt1.Rows[0]["MenuType"].ToString();
+
+                                MtypeError = new Dictionary<string, string>();
+                                MtypeError.Add("MenuId", vMenuId.ToString());
+                                MtypeError.Add("MenuName", strmenutype);
+                                mtypeError.Add(MtypeError);
+                                boo_mtypeError = true;
+                            }
+                        }
+                    }
+                }
+                bool ObooDrinkError = false;
+                List<Dictionary<string, string>> DrinkError = new List<Dictionary<string, string>>();
+
+                // vDelDrink follows the same shape with "drinkid" in place of "menuid", and the
+                // same allocation and last-choice rules apply.
+                JsonArray json_array1 = JsonConvert.Import<JsonArray>(vDelDrink);
+                for (int k = 0; k < json_array1.Length; k++)
+                {
+                    JsonObject res = JsonConvert.Import<JsonObject>(json_array1[k].ToString());
+                    int vOccId = Convert.ToInt32(res["occid"]);
+                    int vDrinkid = Convert.ToInt32(res["drinkid"]);
+
+                    DataTable dtsss = ocEM.CheckOccDrinkAllocate(vOccId, vDrinkid, vEventId);
+                    if (dtsss == null)
+                    {
+                        throw (new Exception(ocEM.ErrorLog));
+                    }
+                    if (dtsss.Rows.Count > 0)
+                    {
+                        string strDrinkName = dtsss.Rows[0]["DrinkName"].ToString();
+                        
+                        MtypeError = new Dictionary<string, string>();
+                        MtypeError.Add("DrinkId", vDrinkid.ToString());                        
+                        MtypeError.Add("DrinkName", strDrinkName.ToString());
+                        DrinkError.Add(MtypeError);
+                        ObooDrinkError = true;
+                    }
+                    else
+                    {
+                        DataTable dt1 = ocEM.GetOccDrink(vOccId);
+                        if (dt1 == null)
+                        {
+                            throw (new Exception(ocEM.ErrorLog));
+                        }
+                        if (dt1.Rows.Count == 1)
+                        {
+
+                            DataTable dt2 = ocEM.GetOccAttendUserForDrink(vOccId, vEventId);
+                            if (dt2 == null)
+                            {
+                                throw (new Exception(ocEM.ErrorLog));
+                            }
+
+                            if (dt2.Rows.Count > 0)
+                            {
+
+                                string strDrinktype = dt1.Rows[0]["DrinkType"].ToString();
+
+                                MtypeError = new Dictionary<string, string>();
+                                MtypeError.Add("DrinkId", vDrinkid.ToString());
+                                MtypeError.Add("DrinkName", strDrinktype.ToString());
+                                DrinkError.Add(MtypeError);
+                                ObooDrinkError = true;
+                            }
+                        }
+                    }
+                }
+                // Success is "2" when either list holds a conflict, even if the other is clear.
+                string objSuccess = " ";
+
+
+
+                if (boo_mtypeError || ObooDrinkError)
+                {
+                    objSuccess = "2";
+                }
+                else
+                {
+                    objSuccess = "1";
+                }
+
+                // An empty list is padded with one entry of blank strings so "Menus" and "Drinks"
+                // always hold at least one object; callers should rely on Success, not list
+                // length, to detect conflicts.
+                if (boo_mtypeError == false)
+                {
+                    MtypeError = new Dictionary<string, string>();
+                    MtypeError.Add("MenuId", " ");
+                    MtypeError.Add("MenuName", " ");
+                    mtypeError.Add(MtypeError);
+                }
+                if (ObooDrinkError == false)
+                {
+
+                    MtypeError = new Dictionary<string, string>();
+                    MtypeError.Add("DrinkId", " ");
+                    MtypeError.Add("DrinkName", " ");
+                    DrinkError.Add(MtypeError);
+
+                }
+
+                var info = new Dictionary<string, Object>();
+
+                info.Add("Success", objSuccess);
+                info.Add("Menus", mtypeError);
+                info.Add("Drinks", DrinkError);
+
+                return giveJson(info);
+
+            }
+            catch (Exception e)
+            {
+                // Errors are recorded in cErrorFlag and cErrorLog and also returned in the JSON,
+                // so callers can check either.
+                cErrorFlag = true;
+                cErrorLog = "CheckIsMenuAndDrinkAssigned :" + e.Message;
+
+                Dictionary<string, string> info = new Dictionary<string, string>();
+                info.Add("Success", "0");
+                info.Add("data", cErrorLog);
+                return giveJson(info);
+            }
+        }
+
+    }
+
+}
