@@ -2,13 +2,7 @@ using System.Data.SqlClient;
 using Core;
 using Common;
 using ErrorHandler;
-using ClsGuest;
-using ClsBudget;
-using ClsPhotoAlbum;
-using JsonStringHelper;
 using ACLs;
-using ClsACLMaster;
-using ClsTaskMaster;
 using AccountUsers;
 
 namespace Event

@@ -496,9 +496,7 @@ namespace Event
             {
                 cErrorFlag = true;
                 cErrorLog = "DB_UpdateEventMaster :" + e.Message;
-                // This returns true even when the update throws. Callers have to check ErrorFlag
-                // to see whether it failed.
-                return true;
+                return false;
             }
         }
 
@@ -536,8 +534,7 @@ namespace Event
             {
                 cErrorFlag = true;
                 cErrorLog = "DB_UpdateEventTable :" + e.Message;
-                // This returns true even on an exception. Only ErrorFlag shows the failure.
-                return true;
+                return false;
             }
         }
 
@@ -579,8 +576,7 @@ namespace Event
             {
                 cErrorFlag = true;
                 cErrorLog = "DB_StoreEventMasterlog :" + e.Message;
-                // This returns true even on an exception. Only ErrorFlag shows the failure.
-                return true;
+                return false;
             }
         }
 
@@ -617,8 +613,7 @@ namespace Event
             {
                 cErrorFlag = true;
                 cErrorLog = "DB_StoreEventTablelog :" + e.Message;
-                // This returns true even on an exception. Only ErrorFlag shows the failure.
-                return true;
+                return false;
             }
         }
 

@@ -586,7 +586,7 @@ namespace Event
                     // no row for that guest. A guest with a matching row keeps the choice.
                     if (dtu.Rows.Count == 0)
                     {
-                        bool flag = ocEM.GuestMenuInvalid(vUserId, vEventId, vMenuId);
+                        bool flag = ocEM.GuestMenuInvalid(vUserId, vOccId, vMenuId);
                         if (flag == false)
                         {
                             throw new System.Exception(ocEM.ErrorLog);
@@ -647,7 +647,7 @@ namespace Event
                     // returns no rows for that guest.
                     if (dtu.Rows.Count == 0)
                     {
-                        bool flag = ocEM.GuestDrinkInvalid(vUserId, vEventId, vDrinkId);
+                        bool flag = ocEM.GuestDrinkInvalid(vUserId, vOccId, vDrinkId);
                         if (flag == false)
                         {
                             throw new System.Exception(ocEM.ErrorLog);
@@ -920,7 +920,7 @@ namespace Event
                             }
                             if (dtu.Rows.Count == 0)
                             {
-                                bool flag = ocEM.GuestMenuInvalid(vUserId, vEventId, vMenuId);
+                                bool flag = ocEM.GuestMenuInvalid(vUserId, vOccId, vMenuId);
                                 if (flag == false)
                                 {
                                     throw new System.Exception(ocEM.ErrorLog);
@@ -960,7 +960,7 @@ namespace Event
                             }
                             if (dtu.Rows.Count == 0)
                             {
-                                bool flag = ocEM.GuestDrinkInvalid(vUserId, vEventId, vDrinkId);
+                                bool flag = ocEM.GuestDrinkInvalid(vUserId, vOccId, vDrinkId);
                                 if (flag == false)
                                 {
                                     throw new System.Exception(ocEM.ErrorLog);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using Jayrock.Json;
 using Jayrock.Json.Conversion;
-using DalsaLix;
 
 namespace Event
 {

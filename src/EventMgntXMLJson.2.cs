@@ -120,10 +120,8 @@ namespace Event
                             {
                                 string cVenueName = Convert.ToString(drow["VenueName"]);
                                 string cVenueAdd = Convert.ToString(drow["VenueAddress"]);
-                                // The venue row is rewritten only when both the name and the
-                                // address differ. A change to just one of them leaves the stored
-                                // venue as it was.
-                                if (cVenueName != vVenueName && cVenueAdd != vVenueAdd)
+                                // The venue row is rewritten when the name or the address differs.
+                                if (cVenueName != vVenueName || cVenueAdd != vVenueAdd)
                                 {
                                     bool UpdVenue = ocVenue.UpdateVanueMaster(vVenueId, vVenueName, vVenueAdd);
                                     if (!UpdVenue)
@@ -162,9 +160,9 @@ namespace Event
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
-                        // This finds the latest real occasion date of the event and ignores
+                        // This finds the earliest real occasion date of the event and ignores
                         // occasions still on the 1900 marker. For example, occasions on the 5th
-                        // and the 12th of a month give the 12th.
+                        // and the 12th of a month give the 5th.
                         foreach (DataRow zrow in EventOcc.Rows)
                         {
                             DateTime OccDate = Convert.ToDateTime(zrow["OccDate"]);
@@ -176,7 +174,7 @@ namespace Event
                                 }
                                 else
                                 {
-                                    if (fEventDate.Date < OccDate.Date)
+                                    if (fEventDate.Date > OccDate.Date)
                                     {
                                         fEventDate = OccDate.Date;
                                     }
@@ -192,7 +190,7 @@ namespace Event
                             Boolean NEventDate = ocEM.UpdateEventDate(vEventId, vEventDate.Date);
                             if (!NEventDate)
                             {
-                                throw new Exception(ocGuest.ErrorLog);
+                                throw new Exception(ocEM.ErrorLog);
                             }
                             //get Task from Default Task
                             DataTable dtTempDefault = ocEM.GetPenddingDefaultTask(vEventId);
@@ -216,7 +214,7 @@ namespace Event
                                 {
                                     throw new Exception(ocEM.ErrorLog);
                                 }
-                                // A task is due TaskDays before the latest occasion. For example,
+                                // A task is due TaskDays before the earliest occasion. For example,
                                 // an occasion 30 days away with TaskDays 45 gives a date 15 days
                                 // ago, which is then raised to today, so no task is scheduled in
                                 // the past.
@@ -231,7 +229,7 @@ namespace Event
                                 Boolean TSuccess = ocEM.StoreTaskMgnt(cTaskName, 0, cTaskDate, cTaskCategoryId, "", cTaskAssignTo, 0, vCreatedBy, CurrentDate, vEventId, AlertTime, cTaskDefId, AlertTime, AlertTime);
                                 if (!TSuccess)
                                 {
-                                    throw new Exception(ocGuest.ErrorLog);
+                                    throw new Exception(ocEM.ErrorLog);
                                 }
 
                             }
@@ -560,7 +558,7 @@ namespace Event
         }
 
         /// <summary>
-        /// Saves the decoded image under its original encoding into a fixed folder. It returns
+        /// Saves the decoded image under its original encoding into the Eventimage folder. It returns
         /// false with the message in cErrorLog instead of throwing.
         /// </summary>
         public bool StoreImage(string vImageName, string vBaseStr)
@@ -569,7 +567,7 @@ namespace Event
             {
                 ClearErrors();
                 Image img = Base64ToImage(vBaseStr);
-                img.Save("D:\\WeddingMgnt_1.0.0\\WeddingMgntWCF\\WeddingMgntWCF\\Eventimage\\" + ImageFileName(vImageName));
+                img.Save(ocComm.GetFilePath("Eventimage") + "\\" + ImageFileName(vImageName));
                 return true;
             }
             catch (Exception excp)

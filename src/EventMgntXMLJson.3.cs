@@ -223,12 +223,8 @@ namespace Event
                         if (vImageName != "")
                         {
                             String ImageData = getData + vBaseImage;
-                            // This path joins vImgPath and the id with no "//" between them,
-                            // unlike the single-piece path. The folder created at the top of the
-                            // method is therefore not the one written to here. EnsurePathInFolder
-                            // is checked against this same joined folder.
-                            String savepath = vImgPath + vGuestId + "\\" + vImageName;
-                            EnsurePathInFolder(vImgPath + vGuestId, savepath);
+                            String savepath = vImgPath + "//" + vGuestId + "//" + vImageName;
+                            EnsurePathInFolder(folderpath, savepath);
 
                             Image imgPhoto = Base64ToImage(ImageData);
                             using (Bitmap bitmap = new Bitmap(imgPhoto))
@@ -427,10 +423,8 @@ namespace Event
                         if (vImageName != "")
                         {
                             String ImageData = getData + vBaseImage;
-                            // As in the guest version, the multi-piece path joins the folder with
-                            // no separator between vImgPath and the id.
-                            String savepath = vImgPath + vWeddingId + "\\" + vImageName;
-                            EnsurePathInFolder(vImgPath + vWeddingId, savepath);
+                            String savepath = vImgPath + "//" + vWeddingId + "//" + vImageName;
+                            EnsurePathInFolder(folderpath, savepath);
 
                             Image imgPhoto = Base64ToImage(ImageData);
                             using (Bitmap bitmap = new Bitmap(imgPhoto))

@@ -4,7 +4,6 @@ using System.Data;
 using ErrorHandler;
 using Jayrock.Json;
 using Common;
-using Common.JSONC;
 
 namespace Event
 {

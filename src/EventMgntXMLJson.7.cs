@@ -32,9 +32,9 @@ namespace Event
                 int iRoleId = ocGuestNew.GetUserEventRole(vUserId, vEventId);
                 if (iRoleId == 0)
                 {
-                    if (ocGuest.ErrorFlag)
+                    if (ocGuestNew.ErrorFlag)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
                 }
                 XmlDocument cXMLDoc = new XmlDocument();

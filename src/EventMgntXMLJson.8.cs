@@ -139,7 +139,7 @@ namespace Event
                     {
                         // Images are addressed by occasion id, so the URL is the base folder, then
                         // the OccId folder, then the file name.
-                        string baseFoldr = @"http://mgdtest.example/Eventimage//" + vOccId;
+                        string baseFoldr = ocComm.GetURL() + "Eventimage//" + vOccId;
                         vImgPath = baseFoldr + "//" + occImage;
                     }
 

@@ -540,7 +540,7 @@ namespace Event
                     bool flagE = ocEM.UpdateEventDate(vEventId, lDate.Date);
                     if (!flagE)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocEM.ErrorLog);
                     }
 
                     DataTable oDTTask = ocEM.GetPenddingDefaultTask(vEventId);
@@ -580,7 +580,7 @@ namespace Event
                         bool flagTask = ocEM.StoreTaskMgnt(lTaskName, 0, lTaskDate, lCategoryId, "", lAssignToId, 0, vUserId, lCurDate, vEventId, lTime, lTaskDefId,lTime,lTime);
                         if (!flagTask)
                         {
-                            throw new Exception(ocGuest.ErrorLog);
+                            throw new Exception(ocEM.ErrorLog);
                         }
                     }
                 }

@@ -222,10 +222,8 @@ namespace Event
             catch (Exception e)
             {
                 cErrorFlag = true;
-                // The message is logged with the previous cErrorLog value, before it is replaced
-                // by the text below.
-                objErr.GetErrorMessage(cErrorLog, "Wedding");
                 cErrorLog = "GetEventTypeMasterXML :" + e.Message;
+                objErr.GetErrorMessage(cErrorLog, "Wedding");
                 return false;
             }
         }
@@ -270,12 +268,12 @@ namespace Event
 
                         XmlElement nodeTaskDate = doc.CreateElement("TaskDate");
                         // TaskDate and TaskYear are split, so a due date renders as "05 Mar" and
-                        // "2024". TaskYear is read from its own column, not from TaskDate.
+                        // "2024".
                         nodeTaskDate.InnerText = Convert.ToDateTime(dr["TaskDate"]).ToString("dd MMM");
                         nodeTask.AppendChild(nodeTaskDate);
 
                         XmlElement nodeTaskYear = doc.CreateElement("TaskYear");
-                        nodeTaskYear.InnerText = Convert.ToDateTime(dr["TaskYear"]).ToString("yyyy");
+                        nodeTaskYear.InnerText = Convert.ToDateTime(dr["TaskDate"]).ToString("yyyy");
                         nodeTask.AppendChild(nodeTaskYear);
 
                         XmlElement nodeflag = doc.CreateElement("IsDone");
@@ -316,7 +314,7 @@ namespace Event
 
                 if (dtEventBrideGroom == null)
                 {
-                    throw new Exception(ocEM.ErrorLog);
+                    throw new Exception(ocEMWeb.ErrorLog);
                 }
                 // These are fixed two-slot arrays for the two people from GetEventBrideGroom. A
                 // third row would index past the end, and the resulting exception is reported as a
@@ -1145,9 +1143,9 @@ namespace Event
                 // RoleId.
                 if (roleid == 0)
                 {
-                    if (ocGuest.ErrorFlag)
+                    if (ocGuestNew.ErrorFlag)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
                 }
 
@@ -1155,7 +1153,7 @@ namespace Event
                 DataTable dt = ocGuestNew.GetUserGroupAccess(vUserId, vEventId);
                 if (dt == null)                
                 {
-                    throw new Exception(ocGuest.ErrorLog);
+                    throw new Exception(ocGuestNew.ErrorLog);
                 }
 
                 XmlDocument doc = new XmlDocument();
@@ -1207,7 +1205,7 @@ namespace Event
                     DataTable dtguest = ocGuestNew.GetUserWithCompCountAddByUserGroupIdNoComp(vUserId, vEventId,vGroupId);
                     if (dtguest == null)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
 
                     int acount = 0;
@@ -1238,7 +1236,7 @@ namespace Event
                                 DataTable dCompn = ocGuestNew.GetGuestCompanions(guestid, vEventId);
                                 if (dCompn == null)
                                 {
-                                    throw new Exception(ocGuest.ErrorLog);
+                                    throw new Exception(ocGuestNew.ErrorLog);
                                 }
                                 acount = acount + dCompn.Rows.Count;
                                 
@@ -1801,11 +1799,11 @@ namespace Event
 
                 ClearErrors();
                 // vVenueId 0 means "use the name and address". An existing venue with the same
-                // name and address is reused instead of being stored again. If either field is
-                // empty, the id stays 0.
+                // name and address is reused instead of being stored again. With an empty name,
+                // the id stays 0.
                 if (vVenueId == 0)
                 {
-                    if (vVenueName != "" && vVenueAdd != "")
+                    if (vVenueName != "")
                     {
                         DataTable dt1 = ocVenue.CheckVenueNameAdd(vVenueName, vVenueAdd);
                         if (dt1 == null)
@@ -2204,7 +2202,7 @@ namespace Event
                             bool valid9 = ocEM.UpdateEventDate(vEventId, vEventDate.Date);
                             if (!valid9)
                             {
-                                throw new Exception(ocGuest.ErrorLog);
+                                throw new Exception(ocEM.ErrorLog);
                             }
                             DataTable dt9 = ocEM.GetPenddingDefaultTask(vEventId);
                             if (dt9 == null)
@@ -2242,7 +2240,7 @@ namespace Event
                                                       todayDtTime, vEventId, taskTime, taskdefid, taskTime, taskTime);
                                 if (!valid2)
                                 {
-                                    throw new Exception(ocGuest.ErrorLog);
+                                    throw new Exception(ocEM.ErrorLog);
                                 }
                             }
 
@@ -2421,9 +2419,9 @@ namespace Event
                 int roleid = ocGuestNew.GetUserRole(vUserId);
                 if (roleid == 0)
                 {
-                    if (ocGuest.ErrorFlag)
+                    if (ocGuestNew.ErrorFlag)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
                 }
 
@@ -2830,21 +2828,21 @@ namespace Event
                     DataTable dtAttend = ocGuestNew.GetAllGuest(occId, vEventId);
                     if (dtAttend == null)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
                     int attending = dtAttend.Rows.Count;
 
                     DataTable dtChair = ocGuestNew.GetChairAllocatUser(occId, vEventId);
                     if (dtChair == null)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
                     int seated = dtChair.Rows.Count;
 
                     DataTable dtempty = ocGuestNew.GetEmptyChairList(occId, vEventId);
                     if (dtempty == null)
                     {
-                        throw new Exception(ocGuest.ErrorLog);
+                        throw new Exception(ocGuestNew.ErrorLog);
                     }
                     int emptychair = dtempty.Rows.Count;
 

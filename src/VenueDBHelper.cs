@@ -298,7 +298,7 @@ namespace Event
                 string sProcName = "spGetVenueId";
 
                 SqlParameter[] osqlParam = new SqlParameter[6];
-                osqlParam[0] = new SqlParameter("@VenueName", SqlDbType.NVarChar, 50);
+                osqlParam[0] = new SqlParameter("@VenueName", SqlDbType.NVarChar, 100);
                 osqlParam[0].Value = VenueName;
 
                 osqlParam[1] = new SqlParameter("@VenueAddress", SqlDbType.NVarChar);
