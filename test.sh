@@ -24,7 +24,6 @@ mysql -e "CREATE DATABASE IF NOT EXISTS wedding CHARACTER SET utf8mb4;
   CREATE USER IF NOT EXISTS 'wedding'@'127.0.0.1' IDENTIFIED BY 'wedding';
   GRANT ALL ON wedding.* TO 'wedding'@'localhost'; GRANT ALL ON wedding.* TO 'wedding'@'127.0.0.1';"
 mysql --default-character-set=utf8mb4 wedding < db/schema.sql
-for f in db/procs/*.sql; do mysql --default-character-set=utf8mb4 wedding < "$f"; done
 mysql --default-character-set=utf8mb4 wedding < db/seed.sql
 
 dotnet build stubs/SqlServer -c Release -o .build/SqlServer -v q -nologo >/dev/null

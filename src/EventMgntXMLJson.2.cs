@@ -495,7 +495,7 @@ namespace Event
                             // appended last to complete the string.
                             string cBaseImg = GetImgWrt + vBaseImage;
 
-                            string path1 = vImgPath + "//" + vEventId + "\\" + ImageFileName(vImageName);
+                            string path1 = vImgPath + "//" + vEventId + "//" + ImageFileName(vImageName);
                             Image img = Base64ToImage(cBaseImg);
                             using (Bitmap tempBitmap = new Bitmap(img))
                             {
@@ -567,7 +567,7 @@ namespace Event
             {
                 ClearErrors();
                 Image img = Base64ToImage(vBaseStr);
-                img.Save(ocComm.GetFilePath("Eventimage") + "\\" + ImageFileName(vImageName));
+                img.Save(ocComm.GetFilePath("Eventimage") + "//" + ImageFileName(vImageName));
                 return true;
             }
             catch (Exception excp)

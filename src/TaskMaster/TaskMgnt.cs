@@ -39,9 +39,9 @@ namespace TaskMaster
         }
 
         /// <summary>
-        /// At most five pending (IsDone 0) tasks of the event that the user created or is assigned
-        /// to, earliest due first. TaskYear carries the due date again, for callers that print the
-        /// year on its own.
+        /// At most five pending (IsDone 0) tasks of the event, earliest due first. Planners (roles 1
+        /// to 3) see every task; anyone else the tasks they created, are assigned to, or that were
+        /// given to their group.
         /// </summary>
         public DataTable GetTop5PenddingTask(int vEventId, int vUserId)
         {
@@ -55,7 +55,6 @@ namespace TaskMaster
                 ocDataTable.Columns.Add("TaskDate", typeof(DateTime));
                 ocDataTable.Columns.Add("IsDone");
                 ocDataTable.Columns.Add("RemindDate", typeof(DateTime));
-                ocDataTable.Columns.Add("TaskYear", typeof(DateTime));
 
                 string cmdText = "spGetTop5PenddingTask";
                 dbConn = this.ocSql.OpenDatabaseConnection();
@@ -69,7 +68,7 @@ namespace TaskMaster
                 SqlDataReader ocRecord = this.ocSql.ExecuteReader(dbConn, CommandType.StoredProcedure, cmdText, param);
                 while (ocRecord.Read())
                 {
-                    ocDataTable.Rows.Add(ocRecord["TaskId"], ocRecord["TaskName"], ocRecord["TaskDate"], ocRecord["IsDone"], ocRecord["RemindDate"], ocRecord["TaskYear"]);
+                    ocDataTable.Rows.Add(ocRecord["TaskId"], ocRecord["TaskName"], ocRecord["TaskDate"], ocRecord["IsDone"], ocRecord["RemindDate"]);
                 }
                 ocRecord.Close();
                 return ocDataTable;
