@@ -7,22 +7,12 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     public class CatalogueTests
     {
-        static string TempFile()
-        {
-            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-        }
-
-        static XmlDocument Load(string vPath)
-        {
-            XmlDocument oDoc = new XmlDocument();
-            oDoc.Load(vPath);
-            return oDoc;
-        }
-
         [Fact]
         public void EventTypesSubTypesAndOccasionsAsJsonAndXml()
         {

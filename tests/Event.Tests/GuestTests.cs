@@ -7,6 +7,8 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     public class GuestTests
@@ -43,11 +45,6 @@ namespace Event.Tests
                 return TestDb.Insert("INSERT INTO guest_occasion (Occ_Id, Event_Id, User_Id, Guest_Status) VALUES (@p0, @p1, @p2, @p3)",
                     vOccId, W.EventId, vUserId, vStatus);
             }
-        }
-
-        static JsonObject Json(string vReply)
-        {
-            return JsonConvert.Import<JsonObject>(vReply);
         }
 
         static List<JsonObject> Items(JsonObject vReply, string vKey)
@@ -92,7 +89,7 @@ namespace Event.Tests
             Party p = new Party();
             EventMgntXMLJson oJson = new EventMgntXMLJson();
 
-            List<JsonObject> oGuests = Items(Json(oJson.OccassionwiseUser(p.Sangeet, p.W.EventId)), "OccUser");
+            List<JsonObject> oGuests = Items(Parse(oJson.OccassionwiseUser(p.Sangeet, p.W.EventId)), "OccUser");
             Assert.Equal(new[] { "Asha", "Kabir", "Meera", "Nina", "Vikram" }, Values(oGuests, "FirstName"));
             JsonObject oNina = oGuests.Single(o => (string)o["FirstName"] == "Nina");
             Assert.Equal(p.Nina.ToString(), oNina["UserId"]);
@@ -100,7 +97,7 @@ namespace Event.Tests
             Assert.Equal("1", oNina["GuestType"]);
 
             Func<int, int, int, string[]> Filter = (s, m, d) =>
-                Values(Items(Json(oJson.GetFilterGuest(s, m, d, p.Sangeet, p.W.EventId)), "OccUser"), "FirstName");
+                Values(Items(Parse(oJson.GetFilterGuest(s, m, d, p.Sangeet, p.W.EventId)), "OccUser"), "FirstName");
             Assert.Equal(new[] { "Nina" }, Filter(1, 0, 0));
             Assert.Equal(new[] { "Kabir" }, Filter(2, 0, 0));
             Assert.Equal(new[] { "Asha", "Meera", "Vikram" }, Filter(0, 0, 0));
@@ -108,7 +105,7 @@ namespace Event.Tests
             Assert.Empty(Filter(3, 1, 0));
             Assert.Equal(5, Filter(3, 0, 0).Length);
 
-            Assert.Equal("5", Json(oJson.OccUserCount(p.Sangeet, p.W.EventId))["UserCount"]);
+            Assert.Equal("5", Parse(oJson.OccUserCount(p.Sangeet, p.W.EventId))["UserCount"]);
         }
 
         // J28, J29: the harmless mistake
@@ -120,11 +117,11 @@ namespace Event.Tests
             TestDb.Scalar("DELETE FROM guest_occasion WHERE Occ_Id = @p0", iOccId);
             EventMgntXMLJson oJson = new EventMgntXMLJson();
 
-            Assert.Empty(Items(Json(oJson.OccassionwiseUser(iOccId, oWedding.EventId)), "OccUser"));
-            Assert.Empty(Items(Json(oJson.GetFilterGuest(0, 0, 0, iOccId, oWedding.EventId)), "OccUser"));
-            Assert.Equal("0", Json(oJson.OccUserCount(iOccId, oWedding.EventId))["UserCount"]);
+            Assert.Empty(Items(Parse(oJson.OccassionwiseUser(iOccId, oWedding.EventId)), "OccUser"));
+            Assert.Empty(Items(Parse(oJson.GetFilterGuest(0, 0, 0, iOccId, oWedding.EventId)), "OccUser"));
+            Assert.Equal("0", Parse(oJson.OccUserCount(iOccId, oWedding.EventId))["UserCount"]);
 
-            JsonObject oBoard = Json(oJson.GetOccWiseUser(iOccId, oWedding.EventId));
+            JsonObject oBoard = Parse(oJson.GetOccWiseUser(iOccId, oWedding.EventId));
             Assert.Equal(new[] { "0", "0", "0", "3" }, new[] { "AttendCount", "WaitingCount", "NotAttendingCount", "NotInviteCount" }.Select(k => (string)oBoard[k]).ToArray());
             Assert.Empty(Items(oBoard, "Attend"));
             Assert.Empty(Items(oBoard, "Waiting"));
@@ -140,7 +137,7 @@ namespace Event.Tests
             Party p = new Party();
             EventMgntXMLJson oJson = new EventMgntXMLJson();
 
-            JsonObject oBoard = Json(oJson.GetOccWiseUser(p.Sangeet, p.W.EventId));
+            JsonObject oBoard = Parse(oJson.GetOccWiseUser(p.Sangeet, p.W.EventId));
             Assert.Equal(new[] { "Nina Test" }, Values(Items(oBoard, "Attend"), "UserName"));
             Assert.Equal(new[] { "Asha Test", "Meera Test", "Vikram Test" }, Values(Items(oBoard, "Waiting"), "UserName"));
             Assert.Equal(new[] { "Kabir Test" }, Values(Items(oBoard, "NotAttend"), "UserName"));
@@ -171,7 +168,7 @@ namespace Event.Tests
             Party p = new Party();
             EventMgntXMLJson oJson = new EventMgntXMLJson();
 
-            JsonObject oReply = Json(oJson.EventwiseOccDetails(p.W.EventId, p.Nina));
+            JsonObject oReply = Parse(oJson.EventwiseOccDetails(p.W.EventId, p.Nina));
             Assert.Equal("Nina Test", oReply["UserName"]);
             JsonObject oSangeet = Occasion(oReply, p.Sangeet);
             Assert.Equal(new[] { "1", "1", "3", "1", p.NinaRow.ToString(), p.TableId.ToString() },
@@ -193,7 +190,7 @@ namespace Event.Tests
         public void UnknownUserGetsBlankNameAndNoReplies()
         {
             Party p = new Party();
-            JsonObject oReply = Json(new EventMgntXMLJson().EventwiseOccDetails(p.W.EventId, -7));
+            JsonObject oReply = Parse(new EventMgntXMLJson().EventwiseOccDetails(p.W.EventId, -7));
             Assert.Equal(" ", oReply["UserName"]);
             JsonObject oSangeet = Occasion(oReply, p.Sangeet);
             Assert.Equal(new[] { "0", "0", "" }, new[] { (string)oSangeet["GuestStatus"], (string)oSangeet["OccTableId"], (string)oSangeet["TableId"] });
@@ -245,11 +242,11 @@ namespace Event.Tests
             int iSchedule = TestDb.Insert("INSERT INTO rsvp_schedule (Event_Id, Schedule_Name) VALUES (@p0, 'First round')", p.W.EventId);
             TestDb.Insert("INSERT INTO rsvp_schedule_occ (RSVP_Schedule_Id, Occ_Id) VALUES (@p0, @p1)", iSchedule, p.Reception);
 
-            JsonObject oReply = Json(new EventMgntXMLJson().EventwiseOccDetailsRSVP(p.W.EventId, p.Nina, iSchedule));
+            JsonObject oReply = Parse(new EventMgntXMLJson().EventwiseOccDetailsRSVP(p.W.EventId, p.Nina, iSchedule));
             Assert.Equal("Nina Test", oReply["UserName"]);
             Assert.Equal(new[] { "0", "1" }, new[] { p.Sangeet, p.Reception }.Select(o => (string)Occasion(oReply, o)["SelectFlag"]).ToArray());
             Assert.Equal(new[] { "1", p.TableId.ToString() }, new[] { (string)Occasion(oReply, p.Sangeet)["GuestStatus"], (string)Occasion(oReply, p.Sangeet)["TableId"] });
-            JsonObject oAll = Json(new EventMgntXMLJson().EventwiseOccDetailsRSVP(p.W.EventId, p.Nina, 0));
+            JsonObject oAll = Parse(new EventMgntXMLJson().EventwiseOccDetailsRSVP(p.W.EventId, p.Nina, 0));
             Assert.Equal(new[] { "1", "1" }, Items(oAll, "EventOcc").Select(o => (string)o["SelectFlag"]).ToArray());
 
             XmlDocument oDoc = Xml(f => new EventMgntXMLWeb().EventwiseOccDetailsRSVPXML(p.W.EventId, p.Nina, f, iSchedule));

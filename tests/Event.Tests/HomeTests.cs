@@ -7,24 +7,14 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     /// <summary>Couple and countdown (J32), the home screen files (J33) and guest-group quotas (J35).</summary>
     public class HomeTests
     {
         private static readonly string sMediaURL = ConfigurationManager.AppSettings["MediaURL"];
-
-        private static string TempFile()
-        {
-            return Path.Combine(Path.GetTempPath(), TestDb.Unique("home").Replace(' ', '_') + ".xml");
-        }
-
-        private static XmlDocument Load(string vPath)
-        {
-            XmlDocument oDoc = new XmlDocument();
-            oDoc.Load(vPath);
-            return oDoc;
-        }
 
         private static string Text(XmlNode vNode, string vXPath)
         {

@@ -8,16 +8,13 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     /// <summary>Option catalogues, occasion menus / drinks / dress codes and guests' choices (issue 7).</summary>
     public class MenuTests
     {
-        private static JsonObject Parse(string vJson)
-        {
-            return JsonConvert.Import<JsonObject>(vJson);
-        }
-
         /// <summary>The values of one field of every entry of a list in the reply.</summary>
         private static List<string> Values(string vJson, string vList, string vField)
         {

@@ -8,24 +8,16 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     /// <summary>Create, list and read occasions; sign-up lists; a user's events; the default task plan; status codes (issue 4).</summary>
     public class OccasionTests
     {
-        private static JsonObject Parse(string vJson)
-        {
-            return JsonConvert.Import<JsonObject>(vJson);
-        }
-
         private static List<JsonObject> List(string vJson, string vList)
         {
             return ((JsonArray)Parse(vJson)[vList]).Cast<JsonObject>().ToList();
-        }
-
-        private static string Text(string vSql, params object[] vArgs)
-        {
-            return Convert.ToString(TestDb.Scalar(vSql, vArgs));
         }
 
         /// <summary>Calls EventMgntXMLJson.StoreEventMaster at 18:30 and answers the new occasion id (fails the test on Success "0").</summary>
@@ -65,7 +57,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J7 create an occasion
 
         [Fact]
-        public void J7_StoreEventMaster_CreatesVenueLayoutTablesChairsAndAttendance()
+        public void StoreEventMaster_CreatesVenueLayoutTablesChairsAndAttendance()
         {
             Wedding oWedding = new Wedding();
             int iCompanion = oWedding.AddUser("Ravi", 5, 4, oWedding.HostId);
@@ -89,7 +81,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J7_KnownVenueIsReusedUndatedOccasionsQueueAndTablesNumberPerOccasion()
+        public void KnownVenueIsReusedUndatedOccasionsQueueAndTablesNumberPerOccasion()
         {
             Wedding oWedding = new Wedding();
             string sVenue = TestDb.Unique("Garden");
@@ -105,7 +97,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J7_Web_StoreEventMaster_StoresVenueTypedWithoutAddressAndCopiesTheImage()
+        public void Web_StoreEventMaster_StoresVenueTypedWithoutAddressAndCopiesTheImage()
         {
             Wedding oWedding = new Wedding();
             string sSession = Guid.NewGuid().ToString("N");
@@ -130,7 +122,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J7_Web_ImageNameLeavingItsFolderIsRefused()
+        public void Web_ImageNameLeavingItsFolderIsRefused()
         {
             Wedding oWedding = new Wedding();
             string sReply = new EventMgntXMLWeb().StoreEventMaster(0, DateTime.Today.AddDays(30), new DateTime(1900, 1, 1, 11, 0, 0), "Reception", "",
@@ -143,7 +135,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J12 default task plan
 
         [Fact]
-        public void J12_DefaultTaskTemplatesAreListed()
+        public void DefaultTaskTemplatesAreListed()
         {
             DataTable dtTasks = new EventMgnt().GetTaskListDefault();
 
@@ -155,7 +147,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J12_EarlierOccasionMovesEventDateAndRedatesPendingDefaultTasks()
+        public void EarlierOccasionMovesEventDateAndRedatesPendingDefaultTasks()
         {
             Wedding oWedding = new Wedding();
             EventMgnt oEM = new EventMgnt();
@@ -189,7 +181,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J13 list occasions
 
         [Fact]
-        public void J13_ListsTheEventsOccasionsDatedFirst()
+        public void ListsTheEventsOccasionsDatedFirst()
         {
             Wedding oWedding = new Wedding();
             string sVenue = TestDb.Unique("Club");
@@ -225,7 +217,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J13_EventWithoutOccasionsGivesEmptyLists()
+        public void EventWithoutOccasionsGivesEmptyLists()
         {
             Wedding oWedding = new Wedding();
 
@@ -241,7 +233,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J14 one occasion's details
 
         [Fact]
-        public void J14_OccasionDetailsWithLayoutCountsAndVenue()
+        public void OccasionDetailsWithLayoutCountsAndVenue()
         {
             Wedding oWedding = new Wedding();
             string sVenue = TestDb.Unique("Manor");
@@ -273,7 +265,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J14_UnknownOrForeignOccasionGivesEmptyDetailsButThePickLists()
+        public void UnknownOrForeignOccasionGivesEmptyDetailsButThePickLists()
         {
             Wedding oWedding = new Wedding(), oOther = new Wedding();
             int iOtherOcc = StoreOccasion(oOther, "Party", new DateTime(2031, 1, 1), 0, 0, "", "");
@@ -295,7 +287,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J4 sign-up lists
 
         [Fact]
-        public void J4_SignUpListsEventsAndRelations()
+        public void SignUpListsEventsAndRelations()
         {
             Wedding oFirst = new Wedding(), oSecond = new Wedding();
             string sFirstName = Text("SELECT Event_Name FROM events WHERE Id = @p0", oFirst.EventId);
@@ -316,7 +308,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J27 a user's events
 
         [Fact]
-        public void J27_UsersEventsByMobileNumber()
+        public void UsersEventsByMobileNumber()
         {
             Wedding oFirst = new Wedding(), oSecond = new Wedding();
             string sMobile = TestDb.Unique("98");
@@ -341,7 +333,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J40 status codes
 
         [Fact]
-        public void J40_EventAndTableStatusCodesAreWritten()
+        public void EventAndTableStatusCodesAreWritten()
         {
             Wedding oWedding = new Wedding(), oOther = new Wedding();
             EventMgnt oEM = new EventMgnt();

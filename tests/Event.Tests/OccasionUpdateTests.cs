@@ -8,6 +8,8 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     /// <summary>Update, save by flag, delete and order occasions (issue 5: J8-J11).</summary>
@@ -15,16 +17,6 @@ namespace Event.Tests
     {
         private static readonly DateTime NoDate = new DateTime(1900, 1, 1);
         private static readonly DateTime SixPm = new DateTime(1900, 1, 1, 18, 0, 0);   // the time Wedding.AddOccasion stores
-
-        private static JsonObject Parse(string vJson)
-        {
-            return JsonConvert.Import<JsonObject>(vJson);
-        }
-
-        private static string Text(string vSql, params object[] vArgs)
-        {
-            return Convert.ToString(TestDb.Scalar(vSql, vArgs));
-        }
 
         private static JsonObject Update(Wedding vWedding, int vOccId, int vVenueId, DateTime vDate, DateTime vTime, string vName, string vDescr,
             int vTableType, int vTables, int vChairs, string vVenueName, string vVenueAdd)
@@ -110,7 +102,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J8 update an occasion
 
         [Fact]
-        public void J8_UpdateEventMaster_WritesChangesLogsOldValuesRedatesTasksAndNotifiesAttendingGuests()
+        public void UpdateEventMaster_WritesChangesLogsOldValuesRedatesTasksAndNotifiesAttendingGuests()
         {
             Wedding oWedding = new Wedding();
             oWedding.AddOccasion("Wedding", new DateTime(2031, 6, 5), 1, 2);
@@ -148,7 +140,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J8_UpdateThatChangesNothingAnswersSuccessAndWritesNothing()
+        public void UpdateThatChangesNothingAnswersSuccessAndWritesNothing()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Sangeet", new DateTime(2031, 6, 5), 2, 4);
@@ -167,7 +159,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J8_ChangedAddressAloneRewritesTheKnownVenue()
+        public void ChangedAddressAloneRewritesTheKnownVenue()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Mehndi", new DateTime(2031, 6, 5), 1, 2);
@@ -182,7 +174,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J8_FailedUpdateAnswersFailureWithTheDataLayerMessage()
+        public void FailedUpdateAnswersFailureWithTheDataLayerMessage()
         {
             Wedding oWedding = new Wedding(), oOther = new Wedding();
             int iForeignOcc = oOther.AddOccasion("Wedding", new DateTime(2031, 6, 5), 1, 2);
@@ -199,7 +191,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J8_Web_UpdateEventMaster_CopiesTheNewImageNotifiesAndRefusesAnImageOutsideItsFolder()
+        public void Web_UpdateEventMaster_CopiesTheNewImageNotifiesAndRefusesAnImageOutsideItsFolder()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Reception", new DateTime(2031, 6, 12), 1, 2);
@@ -231,7 +223,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J9 save the form by flag
 
         [Fact]
-        public void J9_FlagFiveCreatesFlagSixUpdatesAnyOtherFlagDoesNothing()
+        public void FlagFiveCreatesFlagSixUpdatesAnyOtherFlagDoesNothing()
         {
             Wedding oWedding = new Wedding();
             EventMgntXMLJson oJson = new EventMgntXMLJson();
@@ -256,7 +248,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J10 delete an occasion
 
         [Fact]
-        public void J10_DeleteOccassion_RemovesItAndRedatesEventAndTasksFromTheEarliestRemaining()
+        public void DeleteOccassion_RemovesItAndRedatesEventAndTasksFromTheEarliestRemaining()
         {
             Wedding oWedding = new Wedding();
             int iWedding = oWedding.AddOccasion("Wedding", DateTime.Today.AddDays(60), 1, 2);
@@ -276,7 +268,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J10_WhenNoDatedOccasionRemainsTheEventDateAndTasksStay()
+        public void WhenNoDatedOccasionRemainsTheEventDateAndTasksStay()
         {
             Wedding oWedding = new Wedding();
             int iWedding = oWedding.AddOccasion("Wedding", DateTime.Today.AddDays(60), 0, 0);
@@ -292,7 +284,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J11 order undated occasions
 
         [Fact]
-        public void J11_ListsUndatedOccasionsInPriorityOrderAndSavesANewOrder()
+        public void ListsUndatedOccasionsInPriorityOrderAndSavesANewOrder()
         {
             Wedding oWedding = new Wedding();
             int iDated = oWedding.AddOccasion("Wedding", new DateTime(2031, 6, 5), 0, 0);
@@ -314,7 +306,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J11_FirstDateClearsThePriorityAndTheReorderFlag()
+        public void FirstDateClearsThePriorityAndTheReorderFlag()
         {
             Wedding oWedding = new Wedding();
             int iHaldi = oWedding.AddOccasion("Haldi", NoDate, 0, 0);
@@ -328,7 +320,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J11_MalformedPairAnswersEmptyAndKeepsThePrioritiesWrittenBeforeIt()
+        public void MalformedPairAnswersEmptyAndKeepsThePrioritiesWrittenBeforeIt()
         {
             Wedding oWedding = new Wedding();
             int iHaldi = oWedding.AddOccasion("Haldi", NoDate, 0, 0);

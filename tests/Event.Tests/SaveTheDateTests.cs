@@ -7,6 +7,8 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     /// <summary>Save-the-date templates (J36), storing designs (J37), listing and opening them (J38), favourite and selected (J39).</summary>
@@ -18,16 +20,6 @@ namespace Event.Tests
             + "{\"Data\":\"Asha\",\"ImageSize\":\"28\",\"ImageFont\":\"Lato\",\"ImageColor\":\"#333333\",\"ImagehorizonX\":\"40\",\"ImageverticalY\":\"30\",\"ImageFlag\":\"2\"},"
             + "{\"Data\":\"Vikram\",\"ImageSize\":\"28\",\"ImageFont\":\"Lato\",\"ImageColor\":\"#333333\",\"ImagehorizonX\":\"60\",\"ImageverticalY\":\"46\",\"ImageFlag\":\"4\"}]";
 
-        private static string TempFile()
-        {
-            return Path.Combine(Path.GetTempPath(), TestDb.Unique("std").Replace(' ', '_') + ".xml");
-        }
-
-        private static JsonObject Json(string vText)
-        {
-            return JsonConvert.Import<JsonObject>(vText);
-        }
-
         private static JsonObject Item(JsonObject vObject, string vList, int vIndex)
         {
             return (JsonObject)((JsonArray)vObject[vList])[vIndex];
@@ -36,7 +28,7 @@ namespace Event.Tests
         /// <summary>Stores a design and answers its id.</summary>
         private static int Store(SaveTheDate vSTD, Wedding vWedding, string vImage, int vTemplate)
         {
-            JsonObject oReply = Json(vSTD.StoreSaveTheDate(vImage, vWedding.EventId, vWedding.HostId, vTemplate, vTemplate));
+            JsonObject oReply = Parse(vSTD.StoreSaveTheDate(vImage, vWedding.EventId, vWedding.HostId, vTemplate, vTemplate));
             Assert.Equal("1", oReply["Success"]);
             return Convert.ToInt32(oReply["data"]);
         }
@@ -46,13 +38,13 @@ namespace Event.Tests
         {
             Wedding oWedding = new Wedding();
             SaveTheDate oSTD = new SaveTheDate();
-            JsonObject oMaster = Json(oSTD.GetSaveTheDateMaster());
+            JsonObject oMaster = Parse(oSTD.GetSaveTheDateMaster());
             Assert.Equal(6, ((JsonArray)oMaster["STDMaster"]).Length);
             JsonObject oSecond = Item(oMaster, "STDMaster", 1);
             Assert.Equal(new[] { "2", "std_template_2.png", sMediaURL + "SaveTheDateMaster//std_template_2.png" },
                 new[] { oSecond["STDId"], oSecond["STDImage"], oSecond["ImageURL"] });
 
-            JsonArray aLayers = (JsonArray)Json(oSTD.GetSaveTheDateDateils(2, oWedding.EventId))["STDDetails"];
+            JsonArray aLayers = (JsonArray)Parse(oSTD.GetSaveTheDateDateils(2, oWedding.EventId))["STDDetails"];
             Assert.Equal(8, aLayers.Length);
             string[] aData = aLayers.Cast<JsonObject>().Take(4).Select(o => (string)o["Data"]).ToArray();
             Assert.Equal(new[] { "Save the Date", "Asha", "&", "Vikram" }, aData);
@@ -86,10 +78,10 @@ namespace Event.Tests
             int iDesign = Store(oSTD, oWedding, "card_" + oWedding.EventId + ".png", 2);
             Assert.True(iDesign > 0);
 
-            JsonObject oStored = Json(oSTD.StoreSaveTheDateJson(iDesign, sLayers));
+            JsonObject oStored = Parse(oSTD.StoreSaveTheDateJson(iDesign, sLayers));
             Assert.Equal(new object[] { "1", iDesign.ToString() }, new[] { oStored["Success"], oStored["data"] });
 
-            JsonObject oOpened = Json(oSTD.GetEventSTDDetails(iDesign, oWedding.EventId));
+            JsonObject oOpened = Parse(oSTD.GetEventSTDDetails(iDesign, oWedding.EventId));
             JsonArray aLayers = (JsonArray)oOpened["STDDetails"];
             Assert.Equal(new[] { "Save the Date", "Asha", "Vikram" }, aLayers.Cast<JsonObject>().Select(o => (string)o["Data"]));
             JsonObject oGroom = (JsonObject)aLayers[2];
@@ -104,13 +96,13 @@ namespace Event.Tests
             SaveTheDate oSTD = new SaveTheDate();
             int iDesign = Store(oSTD, oWedding, "card.png", 1);
 
-            JsonObject oNotJson = Json(oSTD.StoreSaveTheDateJson(iDesign, "Save the Date in gold"));
+            JsonObject oNotJson = Parse(oSTD.StoreSaveTheDateJson(iDesign, "Save the Date in gold"));
             Assert.Equal("0", oNotJson["Success"]);
             Assert.StartsWith("StoreSaveTheDateJson :", (string)oNotJson["data"]);
 
-            JsonObject oNotObject = Json(oSTD.StoreSaveTheDateJson(iDesign, "[{\"Data\":\"Kept\",\"ImageFlag\":\"3\"}, 7]"));
+            JsonObject oNotObject = Parse(oSTD.StoreSaveTheDateJson(iDesign, "[{\"Data\":\"Kept\",\"ImageFlag\":\"3\"}, 7]"));
             Assert.Equal("0", oNotObject["Success"]);
-            JsonArray aKept = (JsonArray)Json(oSTD.GetEventSTDDetails(iDesign, oWedding.EventId))["STDDetails"];
+            JsonArray aKept = (JsonArray)Parse(oSTD.GetEventSTDDetails(iDesign, oWedding.EventId))["STDDetails"];
             Assert.Equal(new[] { "Kept" }, aKept.Cast<JsonObject>().Select(o => (string)o["Data"]));
         }
 
@@ -123,14 +115,14 @@ namespace Event.Tests
             int iSecond = Store(oSTD, oWedding, "second.png", 3);
             oSTD.StoreSaveTheDateJson(iSecond, sLayers);
 
-            JsonObject oList = Json(oSTD.GetSaveTheDate(oWedding.EventId));
+            JsonObject oList = Parse(oSTD.GetSaveTheDate(oWedding.EventId));
             Assert.Equal(2, ((JsonArray)oList["STDs"]).Length);
             JsonObject oOne = Item(oList, "STDs", 0), oTwo = Item(oList, "STDs", 1);
             Assert.Equal(new[] { iFirst.ToString(), "first.png", sMediaURL + "SaveTheDate//" + oWedding.EventId + "//first.png", "0", "0" },
                 new[] { oOne["STDId"], oOne["STDImage"], oOne["ImageURL"], oOne["FavoriteFlag"], oOne["SelectedFlag"] });
             Assert.Equal(new[] { iSecond.ToString(), "second.png" }, new[] { oTwo["STDId"], oTwo["STDImage"] });
 
-            JsonObject oOpened = Json(oSTD.GetEventSTDDetails(iSecond, oWedding.EventId));
+            JsonObject oOpened = Parse(oSTD.GetEventSTDDetails(iSecond, oWedding.EventId));
             Assert.Equal("3", oOpened["STDId"]);
             Assert.Equal(3, ((JsonArray)oOpened["STDDetails"]).Length);
             Assert.Equal(sMediaURL + "SaveTheDateBackGround//std_background_3.png", Item(oOpened, "STDDetails", 0)["ImageURL"]);
@@ -143,7 +135,7 @@ namespace Event.Tests
             Assert.Equal(new[] { iFirst.ToString(), iSecond.ToString() }, oXml.SelectNodes("/Datas/Data/STDId").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal(sMediaURL + "SaveTheDate//" + oWedding.EventId + "//second.png", oXml.SelectNodes("/Datas/Data/ImageURL")[1].InnerText);
 
-            JsonObject oLatest = Json(oWeb.GetSaveTheDate(oWedding.EventId));
+            JsonObject oLatest = Parse(oWeb.GetSaveTheDate(oWedding.EventId));
             Assert.Equal(new[] { "second.png", sMediaURL + "SaveTheDate//" + oWedding.EventId + "//second.png" }, new[] { oLatest["STDImage"], oLatest["ImageURL"] });
         }
 
@@ -152,8 +144,8 @@ namespace Event.Tests
         {
             Wedding oWedding = new Wedding();
             SaveTheDate oSTD = new SaveTheDate();
-            Assert.Equal(0, ((JsonArray)Json(oSTD.GetSaveTheDate(oWedding.EventId))["STDs"]).Length);
-            JsonObject oOpened = Json(oSTD.GetEventSTDDetails(0, oWedding.EventId));
+            Assert.Equal(0, ((JsonArray)Parse(oSTD.GetSaveTheDate(oWedding.EventId))["STDs"]).Length);
+            JsonObject oOpened = Parse(oSTD.GetEventSTDDetails(0, oWedding.EventId));
             Assert.Equal("0", oOpened["STDId"]);
             Assert.Equal(0, ((JsonArray)oOpened["STDDetails"]).Length);
 
@@ -163,7 +155,7 @@ namespace Event.Tests
             XmlDocument oXml = new XmlDocument();
             oXml.Load(sPath);
             Assert.Equal(0, oXml.SelectNodes("/Datas/Data").Count);
-            Assert.Equal("", Json(oWeb.GetSaveTheDate(oWedding.EventId))["STDImage"]);
+            Assert.Equal("", Parse(oWeb.GetSaveTheDate(oWedding.EventId))["STDImage"]);
         }
 
         [Fact]
@@ -175,12 +167,12 @@ namespace Event.Tests
             int iSecond = Store(oSTD, oWedding, "second.png", 2);
             int iThird = Store(oSTD, oWedding, "third.png", 3);
 
-            Assert.Equal("1", Json(oSTD.StoreSTDFavorite(iFirst, oWedding.EventId))["Success"]);
-            Assert.Equal("1", Json(oSTD.StoreSTDFavorite(iThird, oWedding.EventId))["Success"]);
-            Assert.Equal("1", Json(oSTD.StoreSTDSelect(iFirst, oWedding.EventId))["Success"]);
-            Assert.Equal("1", Json(oSTD.StoreSTDSelect(iSecond, oWedding.EventId))["Success"]);
+            Assert.Equal("1", Parse(oSTD.StoreSTDFavorite(iFirst, oWedding.EventId))["Success"]);
+            Assert.Equal("1", Parse(oSTD.StoreSTDFavorite(iThird, oWedding.EventId))["Success"]);
+            Assert.Equal("1", Parse(oSTD.StoreSTDSelect(iFirst, oWedding.EventId))["Success"]);
+            Assert.Equal("1", Parse(oSTD.StoreSTDSelect(iSecond, oWedding.EventId))["Success"]);
 
-            JsonArray aDesigns = (JsonArray)Json(oSTD.GetSaveTheDate(oWedding.EventId))["STDs"];
+            JsonArray aDesigns = (JsonArray)Parse(oSTD.GetSaveTheDate(oWedding.EventId))["STDs"];
             Assert.Equal(new[] { "1", "0", "1" }, aDesigns.Cast<JsonObject>().Select(o => (string)o["FavoriteFlag"]));
             Assert.Equal(new[] { "0", "1", "0" }, aDesigns.Cast<JsonObject>().Select(o => (string)o["SelectedFlag"]));
         }

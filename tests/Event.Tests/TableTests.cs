@@ -3,22 +3,14 @@ using Jayrock.Json;
 using Jayrock.Json.Conversion;
 using Xunit;
 
+using static Event.Tests.TestDb;
+
 namespace Event.Tests
 {
     /// <summary>Add tables to an occasion; resize, retype and rename a table (issue 6: J30, J31).</summary>
     public class TableTests
     {
         private static readonly DateTime Day = new DateTime(2031, 6, 12);
-
-        private static JsonObject Parse(string vJson)
-        {
-            return JsonConvert.Import<JsonObject>(vJson);
-        }
-
-        private static string Text(string vSql, params object[] vArgs)
-        {
-            return Convert.ToString(TestDb.Scalar(vSql, vArgs));
-        }
 
         /// <summary>The occasion's tables as "name:type:chairs:valid chair numbers", in creation order.</summary>
         private static string Tables(int vOccId)
@@ -47,7 +39,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J30 add tables
 
         [Fact]
-        public void J30_StoreOccWiseTable_ContinuesTheNumberingWithChairsForEachNewTable()
+        public void StoreOccWiseTable_ContinuesTheNumberingWithChairsForEachNewTable()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Reception", Day, 2, 4);
@@ -60,7 +52,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J30_NoTablesYetStartsAtTableOneAndACountOfZeroAddsNone()
+        public void NoTablesYetStartsAtTableOneAndACountOfZeroAddsNone()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Haldi", Day, 0, 0);
@@ -76,7 +68,7 @@ namespace Event.Tests
         // ------------------------------------------------------------------ J31 resize, retype, rename
 
         [Fact]
-        public void J31_UpdateTable_AddsChairsAfterTheLastAndDropsTheLastOnesWhileNobodySits()
+        public void UpdateTable_AddsChairsAfterTheLastAndDropsTheLastOnesWhileNobodySits()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Wedding", Day, 1, 4);
@@ -94,7 +86,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J31_ShrinkingBelowSeatedGuestsIsRefusedUnlessForced()
+        public void ShrinkingBelowSeatedGuestsIsRefusedUnlessForced()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Wedding", Day, 1, 4);
@@ -117,7 +109,7 @@ namespace Event.Tests
         }
 
         [Fact]
-        public void J31_UpdateTableNew_RenamesRetypesAndResizesButKeepsSeatedChairs()
+        public void UpdateTableNew_RenamesRetypesAndResizesButKeepsSeatedChairs()
         {
             Wedding oWedding = new Wedding();
             int iOccId = oWedding.AddOccasion("Wedding", Day, 1, 4);

@@ -1,5 +1,9 @@
 using System;
 using System.Configuration;
+using System.IO;
+using System.Xml;
+using Jayrock.Json;
+using Jayrock.Json.Conversion;
 using MySqlConnector;
 
 namespace Event.Tests
@@ -7,7 +11,7 @@ namespace Event.Tests
     /// <summary>
     /// Inserts the rows that screens outside this library write (users, event users, tokens,
     /// guests' replies), straight into MariaDB with parameters, and reads a value back where no
-    /// library method does.
+    /// library method does; reads the JSON and XML the library answers.
     /// </summary>
     public static class TestDb
     {
@@ -29,6 +33,28 @@ namespace Event.Tests
         public static int Insert(string vSql, params object[] vArgs)
         {
             return Convert.ToInt32(Scalar(vSql + "; SELECT LAST_INSERT_ID();", vArgs));
+        }
+
+        public static string Text(string vSql, params object[] vArgs)
+        {
+            return Convert.ToString(Scalar(vSql, vArgs));
+        }
+
+        public static JsonObject Parse(string vJson)
+        {
+            return JsonConvert.Import<JsonObject>(vJson);
+        }
+
+        public static string TempFile()
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+        }
+
+        public static XmlDocument Load(string vPath)
+        {
+            XmlDocument oDoc = new XmlDocument();
+            oDoc.Load(vPath);
+            return oDoc;
         }
 
         public static string Unique(string vPrefix)
