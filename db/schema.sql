@@ -21,7 +21,7 @@ DROP TABLE IF EXISTS venue_master, events, occasions, occasion_log, occasion_tab
 CREATE TABLE venue_master (
   Id            BIGINT AUTO_INCREMENT PRIMARY KEY,
   Venue_Name    VARCHAR(100)  NOT NULL DEFAULT '',
-  Venue_Address VARCHAR(1000) NOT NULL DEFAULT '',
+  Venue_Address VARCHAR(100)  NOT NULL DEFAULT '',
   City          VARCHAR(50)   NOT NULL DEFAULT '',
   Contact_No    VARCHAR(50)   NOT NULL DEFAULT '',
   Venue_Photo   VARCHAR(100)  NOT NULL DEFAULT '',
@@ -912,7 +912,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- One occasion with its latest table layout, its venue and its attend / decline / awaiting counts.
+-- One occasion with its latest table layout, its venue and its active users' attend / decline / awaiting counts.
 DROP PROCEDURE IF EXISTS spGetEventDetailsById;
 DELIMITER //
 CREATE PROCEDURE spGetEventDetailsById(IN OccId BIGINT, IN EventId BIGINT)
@@ -921,9 +921,12 @@ BEGIN
     o.Occ_Name, o.Occ_Date, o.Occ_Time, o.Discription, o.Event_Image,
     IFNULL(ot.Table_Type_Id, 0) AS Table_Type_Id, IFNULL(tt.Table_Type, '') AS Table_Type,
     IFNULL(ot.NoOfTables, 0) AS NoOfTables, IFNULL(ot.Chairs_per_Table, 0) AS Chairs_per_Table,
-    (SELECT COUNT(*) FROM guest_occasion g WHERE g.Occ_Id = o.Id AND g.Guest_Status = 1) AS AttendCount,
-    (SELECT COUNT(*) FROM guest_occasion g WHERE g.Occ_Id = o.Id AND g.Guest_Status = 2) AS NoAttendCount,
-    (SELECT COUNT(*) FROM guest_occasion g WHERE g.Occ_Id = o.Id AND g.Guest_Status = 0) AS WaitingCount
+    (SELECT COUNT(*) FROM guest_occasion g WHERE g.Occ_Id = o.Id AND g.Guest_Status = 1
+      AND EXISTS (SELECT 1 FROM event_users e2 WHERE e2.Event_Id = o.Event_Id AND e2.User_Id = g.User_Id AND e2.Status = 0)) AS AttendCount,
+    (SELECT COUNT(*) FROM guest_occasion g WHERE g.Occ_Id = o.Id AND g.Guest_Status = 2
+      AND EXISTS (SELECT 1 FROM event_users e2 WHERE e2.Event_Id = o.Event_Id AND e2.User_Id = g.User_Id AND e2.Status = 0)) AS NoAttendCount,
+    (SELECT COUNT(*) FROM guest_occasion g WHERE g.Occ_Id = o.Id AND g.Guest_Status = 0
+      AND EXISTS (SELECT 1 FROM event_users e2 WHERE e2.Event_Id = o.Event_Id AND e2.User_Id = g.User_Id AND e2.Status = 0)) AS WaitingCount
   FROM occasions o
   LEFT JOIN venue_master v ON v.Id = o.Venue_Id
   LEFT JOIN occasion_tables ot ON ot.Id = (SELECT MAX(ot2.Id) FROM occasion_tables ot2 WHERE ot2.Occ_Id = o.Id)
@@ -2503,7 +2506,7 @@ BEGIN
 END //
 DELIMITER ;
 
--- Guests attending the occasion (Guest_Status 1), once each.
+-- Active event users attending the occasion (Guest_Status 1), once each.
 DROP PROCEDURE IF EXISTS spGetAllGuest;
 DELIMITER //
 CREATE PROCEDURE spGetAllGuest(IN OccId BIGINT, IN EventId BIGINT)
@@ -2512,6 +2515,7 @@ BEGIN
   FROM guest_occasion g
   JOIN occasions o ON o.Id = g.Occ_Id
   WHERE g.Occ_Id = OccId AND o.Event_Id = EventId AND g.Guest_Status = 1
+    AND EXISTS (SELECT 1 FROM event_users e2 WHERE e2.Event_Id = o.Event_Id AND e2.User_Id = g.User_Id AND e2.Status = 0)
   ORDER BY g.User_Id;
 END //
 DELIMITER ;

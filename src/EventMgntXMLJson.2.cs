@@ -187,7 +187,7 @@ namespace Event
                         // untouched.
                         if (fEventDate.ToString("yyyy-MM-dd") != "1900-01-01")
                         {
-                            Boolean NEventDate = ocEM.UpdateEventDate(vEventId, vEventDate.Date);
+                            Boolean NEventDate = ocEM.UpdateEventDate(vEventId, fEventDate.Date);
                             if (!NEventDate)
                             {
                                 throw new Exception(ocEM.ErrorLog);

@@ -2199,7 +2199,7 @@ namespace Event
                         }
                         if (dt2.ToString("yyyy-MM-dd") != "1900-01-01")
                         {
-                            bool valid9 = ocEM.UpdateEventDate(vEventId, vEventDate.Date);
+                            bool valid9 = ocEM.UpdateEventDate(vEventId, dt2.Date);
                             if (!valid9)
                             {
                                 throw new Exception(ocEM.ErrorLog);

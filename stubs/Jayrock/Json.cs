@@ -20,20 +20,9 @@ namespace Jayrock.Json
         }
     }
 
-    /// <summary>A parsed JSON object; a missing member reads as null; ToString gives its JSON text back.</summary>
+    /// <summary>A parsed JSON object; reading a missing member throws; ToString gives its JSON text back.</summary>
     public class JsonObject : Dictionary<string, object>
     {
-        public new object this[string vName]
-        {
-            get
-            {
-                object vValue;
-                TryGetValue(vName, out vValue);
-                return vValue;
-            }
-            set { base[vName] = value; }
-        }
-
         public override string ToString()
         {
             return Conversion.JsonConvert.ExportToString(this);

@@ -202,6 +202,10 @@ namespace Event.Tests
         {
             Party p = new Party();
             p.Reply(p.Reception, p.Dev, 1);
+            // A user removed from the event no longer counts, whatever he answered.
+            int iGone = p.W.AddUser("Gus", 4, 4, 0);
+            p.Reply(p.Sangeet, iGone, 1);
+            TestDb.Scalar("UPDATE event_users SET Status = 1 WHERE User_Id = @p0", iGone);
 
             XmlDocument oHost = Xml(f => new EventMgntXMLJson().OccAllDetailsXML(p.W.EventId, p.W.HostId, f));
             Assert.Equal("2", oHost.SelectSingleNode("/Event/RoleId").InnerText);

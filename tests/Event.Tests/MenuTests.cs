@@ -147,7 +147,7 @@ namespace Event.Tests
             Assert.DoesNotContain("4", Values(oJson.GetOccMenu(iOcc), "Menu", "MenuId"));
         }
 
-        // J19, J20: text that is not JSON is answered with Success "0".
+        // J19, J20: text that is not JSON, or an object without its id, is answered with Success "0".
         [Fact]
         public void JsonThatDoesNotParseAnswersZero()
         {
@@ -155,6 +155,11 @@ namespace Event.Tests
             EventMgntXMLJson oJson = new EventMgntXMLJson();
             Assert.Equal("0", Success(oJson.AddRemoveOccMenuAndDrink("[{\"occid\":", "[]", "[]", "[]", oWedding.EventId)));
             Assert.Equal("0", Success(oJson.CheckIsMenuAndDrinkAssigned("[]", "not json", oWedding.EventId)));
+            int iOcc = NewOccasion(oWedding, "Cocktail");
+            string sNoId = "[{\"occid\":" + iOcc + "}]";
+            Assert.Equal("0", Success(oJson.AddRemoveOccMenuAndDrink("[]", sNoId, "[]", "[]", oWedding.EventId)));
+            Assert.Equal("0", Success(oJson.CheckIsMenuAndDrinkAssigned(sNoId, "[]", oWedding.EventId)));
+            Assert.Empty(Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
         }
 
         // J20

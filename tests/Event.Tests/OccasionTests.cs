@@ -242,6 +242,10 @@ namespace Event.Tests
             // Replies (written by the guest screens): the bride attends, the groom declines, the host has not answered.
             TestDb.Scalar("UPDATE guest_occasion SET Guest_Status = 1 WHERE Occ_Id = @p0 AND User_Id = @p1", iOccId, oWedding.BrideId);
             TestDb.Scalar("UPDATE guest_occasion SET Guest_Status = 2 WHERE Occ_Id = @p0 AND User_Id = @p1", iOccId, oWedding.GroomId);
+            // A user removed from the event is not counted.
+            int iGone = oWedding.AddUser("Gus", 4, 4, 0);
+            TestDb.Insert("INSERT INTO guest_occasion (Occ_Id, Event_Id, User_Id, Guest_Status) VALUES (@p0, @p1, @p2, 1)", iOccId, oWedding.EventId, iGone);
+            TestDb.Scalar("UPDATE event_users SET Status = 1 WHERE User_Id = @p0", iGone);
 
             string sJson = new EventMgntXMLJson().EventDetailsByIdJson(iOccId, oWedding.EventId);
             JsonObject oDetails = List(sJson, "EventDetails").Single();

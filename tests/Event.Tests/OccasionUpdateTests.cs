@@ -130,6 +130,7 @@ namespace Event.Tests
             Assert.Equal("1/2/4", Text("SELECT GROUP_CONCAT(CONCAT(Table_Type_Id, '/', NoOfTables, '/', Chairs_per_Table)) FROM occasion_table_log WHERE Occ_Id = @p0", iOccId));
             // Pending default tasks fall due before the EARLIEST dated occasion (5 June), not the edited one.
             Assert.Equal("2031-03-07", TaskDate(oWedding, 5));
+            Assert.Equal(new DateTime(2031, 6, 5), new EventMgnt().GetWeddingDate(oWedding.EventId));
             string sNotice = Notice("Grand Reception", "20-06-2031");
             Assert.Equal(new[]
             {
@@ -194,6 +195,7 @@ namespace Event.Tests
         public void Web_UpdateEventMaster_CopiesTheNewImageNotifiesAndRefusesAnImageOutsideItsFolder()
         {
             Wedding oWedding = new Wedding();
+            oWedding.AddOccasion("Wedding", new DateTime(2031, 6, 5), 0, 0);
             int iOccId = oWedding.AddOccasion("Reception", new DateTime(2031, 6, 12), 1, 2);
             int iAnn = Guest(oWedding, iOccId, "Ann", 1, 1, "ann-phone");
             string sSession = Guid.NewGuid().ToString("N");
@@ -210,6 +212,7 @@ namespace Event.Tests
             Assert.Equal("Reception|Reception party|2031-06-13|19:00|" + sVenue + "|1 Hill", OccasionRow(iOccId));
             Assert.Equal(aImage, File.ReadAllBytes(Path.Combine("media", "Eventimage", iOccId.ToString(), "hall.jpg")));
             Assert.Equal("hall.jpg", Text("SELECT Event_Image FROM occasions WHERE Id = @p0", iOccId));
+            Assert.Equal(new DateTime(2031, 6, 5), new EventMgnt().GetWeddingDate(oWedding.EventId));
             Assert.Equal(new[] { "ann-phone|" + iAnn + "|UpdateOccasion|" + iOccId + "|" + Notice("Reception", "13-06-2031") }, Pushes(oWedding.EventId));
 
             JsonObject oRefused = Parse(oWeb.UpdateEventMaster(iOccId, VenueOf(iOccId), new DateTime(2031, 6, 13), new DateTime(1900, 1, 1, 19, 0, 0), "Reception", "Reception party",

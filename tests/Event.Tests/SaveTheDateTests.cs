@@ -100,7 +100,7 @@ namespace Event.Tests
             Assert.Equal("0", oNotJson["Success"]);
             Assert.StartsWith("StoreSaveTheDateJson :", (string)oNotJson["data"]);
 
-            JsonObject oNotObject = Parse(oSTD.StoreSaveTheDateJson(iDesign, "[{\"Data\":\"Kept\",\"ImageFlag\":\"3\"}, 7]"));
+            JsonObject oNotObject = Parse(oSTD.StoreSaveTheDateJson(iDesign, "[{\"Data\":\"Kept\",\"ImageSize\":\"9\",\"ImageFont\":\"Lato\",\"ImageColor\":\"#000\",\"ImagehorizonX\":\"1\",\"ImageverticalY\":\"2\",\"ImageFlag\":\"3\"}, 7]"));
             Assert.Equal("0", oNotObject["Success"]);
             JsonArray aKept = (JsonArray)Parse(oSTD.GetEventSTDDetails(iDesign, oWedding.EventId))["STDDetails"];
             Assert.Equal(new[] { "Kept" }, aKept.Cast<JsonObject>().Select(o => (string)o["Data"]));

@@ -67,7 +67,7 @@ namespace Event.Tests
         public void ProcedureErrorIsReportedWithTheMethodTag()
         {
             Venue oVenue = new Venue();
-            Assert.False(oVenue.StoreVenueMaster(TestDb.Unique("Too Long"), new string('A', 5000), "", "", "", 1));
+            Assert.False(oVenue.StoreVenueMaster(TestDb.Unique("Too Long"), new string('A', 120), "", "", "", 1));
             Assert.True(oVenue.ErrorFlag);
             Assert.StartsWith("StoreVenueMaster :DB_StoreVenueMaster :", oVenue.ErrorLog);
         }
