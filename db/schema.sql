@@ -669,7 +669,7 @@ DELIMITER ;
 
 DROP PROCEDURE IF EXISTS spUpdateVanueMaster;
 DELIMITER //
-CREATE PROCEDURE spUpdateVanueMaster(IN VenueId BIGINT, IN VenueName VARCHAR(100), IN VenueAdd VARCHAR(100))
+CREATE PROCEDURE spUpdateVanueMaster(IN VenueId BIGINT, IN VenueName VARCHAR(100), IN VenueAdd TEXT)
 BEGIN
   UPDATE venue_master v SET v.Venue_Name = VenueName, v.Venue_Address = VenueAdd, v.Updated_On = NOW()
   WHERE v.Id = VenueId;
@@ -686,7 +686,7 @@ DELIMITER ;
 
 DROP PROCEDURE IF EXISTS spCheckVenueNameAdd;
 DELIMITER //
-CREATE PROCEDURE spCheckVenueNameAdd(IN VenueName VARCHAR(100), IN VenueAddress VARCHAR(100))
+CREATE PROCEDURE spCheckVenueNameAdd(IN VenueName VARCHAR(100), IN VenueAddress TEXT)
 BEGIN
   SELECT v.Id, v.Venue_Name, v.Venue_Address FROM venue_master v
   WHERE v.Venue_Name = VenueName AND v.Venue_Address = VenueAddress ORDER BY v.Id;
@@ -1588,6 +1588,16 @@ DELIMITER //
 CREATE PROCEDURE spOccDressCodeInValid(IN OccId BIGINT)
 BEGIN
   UPDATE occasion_dress od SET od.Status = 1 WHERE od.Occasion_Id = OccId AND od.Status = 0;
+END //
+DELIMITER ;
+
+-- Invalidates the occasion's dress-code row that holds the given men's or women's dress code.
+DROP PROCEDURE IF EXISTS spOccDressStatusInValid;
+DELIMITER //
+CREATE PROCEDURE spOccDressStatusInValid(IN OccId BIGINT, IN DressId BIGINT)
+BEGIN
+  UPDATE occasion_dress od SET od.Status = 1
+  WHERE od.Occasion_Id = OccId AND (od.ManDressCode_Id = DressId OR od.WomanDressCode_Id = DressId) AND od.Status = 0;
 END //
 DELIMITER ;
 

@@ -141,9 +141,7 @@ namespace Event
             catch (Exception ex)
             {
                 cErrorFlag = true;
-                // The prefix names GetEventTypeMaster, not this method, so search the log for that
-                // text.
-                cErrorLog = "DB_GetEventTypeMaster :" + ex.Message;
+                cErrorLog = "DB_GetEventTypename :" + ex.Message;
                 return null;
             }
             finally

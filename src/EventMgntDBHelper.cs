@@ -1868,6 +1868,7 @@ namespace Event
             SqlConnection dbConn = null;
             try
             {
+                ClearErrors();
                 DataTable ocDataTable = new DataTable();
                 ocDataTable.Columns.Add("UserId");
 
@@ -2747,12 +2748,12 @@ namespace Event
             try
             {
                 ClearErrors();
-                string cmdText = "spOccDrinkStatusInValid";
+                string cmdText = "spOccDressStatusInValid";
 
                 SqlParameter[] param = new SqlParameter[2];
                 param[0] = new SqlParameter("@OccId", SqlDbType.BigInt);
                 param[0].Value = vOccId;
-                param[1] = new SqlParameter("@DrinkId", SqlDbType.BigInt);
+                param[1] = new SqlParameter("@DressId", SqlDbType.BigInt);
                 param[1].Value = vDrinkId;
 
                 this.ocSql.ExecuteNonQuery(ocSql.connString(), CommandType.StoredProcedure, cmdText, param);
@@ -2827,6 +2828,7 @@ namespace Event
             SqlConnection dbConn = null;
             try
             {
+                ClearErrors();
                 DataTable ocDataTable = new DataTable();
                 ocDataTable.Columns.Add("UserId",typeof(int));
                 ocDataTable.Columns.Add("OccId");
@@ -2903,6 +2905,7 @@ namespace Event
             SqlConnection dbConn = null;
             try
             {
+                ClearErrors();
                 DataTable ocDataTable = new DataTable();
                 ocDataTable.Columns.Add("UserId", typeof(int));
                 ocDataTable.Columns.Add("OccId");

@@ -451,15 +451,12 @@ namespace Event
                             return giveJson(dic1);
                         }
                     }
-                    else
+
+                    // The menu is only marked invalid here; guest selections are left as they are.
+                    bool flg = ocEM.OccMenuStatusInValid(vOccId, vMenuId);
+                    if (flg == false)
                     {
-                        // When the occasion has other menu rows, the menu is only marked invalid
-                        // here; guest selections are left as they are.
-                        bool flg = ocEM.OccMenuStatusInValid(vOccId, vMenuId);
-                        if (flg == false)
-                        {
-                            throw new System.Exception(ocEM.ErrorLog);
-                        }
+                        throw new System.Exception(ocEM.ErrorLog);
                     }
                 }
                 Dictionary<string, string> dic2 = new Dictionary<string, string>();
@@ -531,13 +528,11 @@ namespace Event
                             return giveJson(dic1);
                         }
                     }
-                    else
+
+                    bool flg = ocEM.OccDrinkStatusInValid(vOccId, vDrinkId);
+                    if (flg == false)
                     {
-                        bool flg = ocEM.OccDrinkStatusInValid(vOccId, vDrinkId);
-                        if (flg == false)
-                        {
-                            throw new System.Exception(ocEM.ErrorLog);
-                        }
+                        throw new System.Exception(ocEM.ErrorLog);
                     }
                 }
                 Dictionary<string, string> dic2 = new Dictionary<string, string>();
@@ -683,7 +678,7 @@ namespace Event
         {
             try
             {
-                
+                ClearErrors();
                 if (vDelMenuFlag == 0)
                 {
                     // An empty list means no menus to add. Without this check, Split would yield
@@ -737,14 +732,15 @@ namespace Event
                             }
 
                             // The menu count of the occasion is read inside the loop but does not
-                            // change during this pass, so every id sees the same count.
+                            // change during this pass, so it is compared with the whole list: no
+                            // menu may be left once every listed id is removed.
                             DataTable dtu = ocEM.GetOccMenu(vOccId);
                             if (dtu == null)
                             {
                                 throw new System.Exception(ocEM.ErrorLog);
                             }
 
-                            if (dtu.Rows.Count == 1)
+                            if (dtu.Rows.Count > 0 && dtu.Rows.Count <= arrMenuIds.Length)
                             {
                                 DataTable dtau = ocEM.GetOccAttendUser(vOccId, vEventId);
                                 if (dtau == null)
@@ -835,7 +831,7 @@ namespace Event
                                 throw new System.Exception(ocEM.ErrorLog);
                             }
 
-                            if (dtd.Rows.Count == 1)
+                            if (dtd.Rows.Count > 0 && dtd.Rows.Count <= arrDrinkIds.Length)
                             {
                                 DataTable dtad = ocEM.GetOccAttendUserForDrink(vOccId, vEventId);
                                 if (dtad == null)

@@ -60,9 +60,17 @@ namespace Event
                         {
                             throw (new Exception(ocEM.ErrorLog));
                         }
-                        // A menu that is not allocated still conflicts when it is the occasion's
-                        // only menu and guests attend, since removing it leaves them no choice.
-                        if (dt1.Rows.Count == 1)
+                        // A menu that is not allocated still conflicts when the list removes every
+                        // menu of the occasion and guests attend, since that leaves them no choice.
+                        int iListed = 0;
+                        for (int m = 0; m < json_array.Length; m++)
+                        {
+                            if (Convert.ToInt32(JsonConvert.Import<JsonObject>(json_array[m].ToString())["occid"]) == vOccId)
+                            {
+                                iListed++;
+                            }
+                        }
+                        if (dt1.Rows.Count > 0 && dt1.Rows.Count <= iListed)
                         {
 
                             DataTable dt2 = ocEM.GetOccAttendUser(vOccId, vEventId);
@@ -74,7 +82,7 @@ namespace Event
                             if (dt2.Rows.Count > 0)
                             {
 
-                                // The name reported here is the MenuType of the single remaining
+                                // The name reported here is the MenuType of the occasion's first
                                 // menu, not a MenuName column.
                                 string strmenutype = dt1.Rows[0]["MenuType"].ToString();
 
@@ -121,7 +129,15 @@ namespace Event
                         {
                             throw (new Exception(ocEM.ErrorLog));
                         }
-                        if (dt1.Rows.Count == 1)
+                        int iListed = 0;
+                        for (int m = 0; m < json_array1.Length; m++)
+                        {
+                            if (Convert.ToInt32(JsonConvert.Import<JsonObject>(json_array1[m].ToString())["occid"]) == vOccId)
+                            {
+                                iListed++;
+                            }
+                        }
+                        if (dt1.Rows.Count > 0 && dt1.Rows.Count <= iListed)
                         {
 
                             DataTable dt2 = ocEM.GetOccAttendUserForDrink(vOccId, vEventId);

@@ -422,10 +422,10 @@ namespace Event
                         {
                             string path1 = vImgPath + "//" + vEventId + "//" + ImageFileName(vImageName);
 
-                            Image img = Base64ToImage(vBaseImage);
                             // The image is copied into a new Bitmap before saving, so the file
                             // written does not depend on the stream-backed Image from
                             // Base64ToImage.
+                            using (Image img = Base64ToImage(vBaseImage))
                             using (Bitmap tempBitmap = new Bitmap(img))
                             {
                                 using (Bitmap newBitmap = new Bitmap(tempBitmap))
@@ -496,7 +496,7 @@ namespace Event
                             string cBaseImg = GetImgWrt + vBaseImage;
 
                             string path1 = vImgPath + "//" + vEventId + "//" + ImageFileName(vImageName);
-                            Image img = Base64ToImage(cBaseImg);
+                            using (Image img = Base64ToImage(cBaseImg))
                             using (Bitmap tempBitmap = new Bitmap(img))
                             {
                                 using (Bitmap newBitmap = new Bitmap(tempBitmap))
@@ -566,8 +566,10 @@ namespace Event
             try
             {
                 ClearErrors();
-                Image img = Base64ToImage(vBaseStr);
-                img.Save(ocComm.GetFilePath("Eventimage") + "//" + ImageFileName(vImageName));
+                using (Image img = Base64ToImage(vBaseStr))
+                {
+                    img.Save(ocComm.GetFilePath("Eventimage") + "//" + ImageFileName(vImageName));
+                }
                 return true;
             }
             catch (Exception excp)
@@ -955,7 +957,7 @@ namespace Event
         {
             try
             {
-
+                ClearErrors();
                 Dictionary<string, string> outData = new Dictionary<string, string>();
 
                 DataTable OccDrink = ocEM.CheckOccDrink(vOccId, vDrinkId);

@@ -159,7 +159,7 @@ namespace Event
                             // The decoded image is copied twice before saving. Each copy is
                             // disposed, so the file is written from a Bitmap that does not depend
                             // on the decoded source.
-                            Image imgPhoto = Base64ToImage(vBaseImage);
+                            using (Image imgPhoto = Base64ToImage(vBaseImage))
                             using (Bitmap bitmap = new Bitmap(imgPhoto))
                             {
                                 using (Bitmap bmpCopy = new Bitmap(bitmap))
@@ -226,7 +226,7 @@ namespace Event
                             String savepath = vImgPath + "//" + vGuestId + "//" + vImageName;
                             EnsurePathInFolder(folderpath, savepath);
 
-                            Image imgPhoto = Base64ToImage(ImageData);
+                            using (Image imgPhoto = Base64ToImage(ImageData))
                             using (Bitmap bitmap = new Bitmap(imgPhoto))
                             {
                                 using (Bitmap bmpCopy = new Bitmap(bitmap))
@@ -371,7 +371,7 @@ namespace Event
                         {
                             String savepath = vImgPath + "//" + vWeddingId + "//" + vImageName;
                             EnsurePathInFolder(folderpath, savepath);
-                            Image imgPhoto = Base64ToImage(vBaseImage);
+                            using (Image imgPhoto = Base64ToImage(vBaseImage))
                             using (Bitmap bitmap = new Bitmap(imgPhoto))
                             {
                                 using (Bitmap bmpCopy = new Bitmap(bitmap))
@@ -426,7 +426,7 @@ namespace Event
                             String savepath = vImgPath + "//" + vWeddingId + "//" + vImageName;
                             EnsurePathInFolder(folderpath, savepath);
 
-                            Image imgPhoto = Base64ToImage(ImageData);
+                            using (Image imgPhoto = Base64ToImage(ImageData))
                             using (Bitmap bitmap = new Bitmap(imgPhoto))
                             {
                                 using (Bitmap bmpCopy = new Bitmap(bitmap))
@@ -1120,8 +1120,7 @@ namespace Event
                 }
 
                 // The number of chairs to remove. If the count stays the same or grows, this is 0
-                // or less. The loops below stop only at the end of each list, so every listed
-                // chair is made invalid.
+                // or less and no chair is made invalid.
                 int vDelCount = vOldNoOfChairs - vNoOfChair;
 
                 int tbCount = 0;
@@ -1137,6 +1136,10 @@ namespace Event
                 // start delete Chair which are not assigned
                 foreach (DataRow rs in DT1.Rows)
                 {
+                    if (tbCount >= vDelCount)
+                    {
+                        break;
+                    }
                     tbCount++;
                     int vChairId = Convert.ToInt32(rs["ChairId"]);
 
@@ -1145,18 +1148,11 @@ namespace Event
                     {
                         throw new Exception(ocEM.ErrorLog);
                     }
-
-                    // The check comes after the removal, so exactly vDelCount chairs are made
-                    // invalid when enough empty chairs exist.
-                    if (tbCount == vDelCount)
-                    {
-                        break;
-                    }
                 }
                 // End delete Chair which are not assigned
 
 
-                if (tbCount != vDelCount)
+                if (tbCount < vDelCount)
                 {
                     // Then delete chairs from the full chair list
                     DataTable DT2 = ocEM.GetChairList(vTableId);
@@ -1167,6 +1163,10 @@ namespace Event
 
                     foreach (DataRow rs in DT2.Rows)
                     {
+                        if (tbCount >= vDelCount)
+                        {
+                            break;
+                        }
                         tbCount++;
                         int vChairId = Convert.ToInt32(rs["ChairId"]);
 
@@ -1174,11 +1174,6 @@ namespace Event
                         if (!bln)
                         {
                             throw new Exception(ocEM.ErrorLog);
-                        }
-
-                        if (tbCount == vDelCount)
-                        {
-                            break;
                         }
                     }
                 }

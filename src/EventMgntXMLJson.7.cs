@@ -287,7 +287,7 @@ namespace Event
                         DressCodeMan.AppendChild(xDressCodemanSet);
 
                         dtDresscodeman = ocEM.GetDressCodeType("Man");
-                        if (dtDrink == null)
+                        if (dtDresscodeman == null)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
@@ -332,7 +332,7 @@ namespace Event
                         DressCodeWoman.AppendChild(xDressCodeWomanSet);
 
                         dtDresscodewoman = ocEM.GetDressCodeType("Woman");
-                        if (dtDrink == null)
+                        if (dtDresscodewoman == null)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }

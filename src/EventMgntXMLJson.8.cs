@@ -349,7 +349,7 @@ namespace Event
                         parentNode5.AppendChild(node81);
 
                         dt14 = ocEM.GetDressCodeType("Man");
-                        if (dt13 == null)
+                        if (dt14 == null)
                             throw new Exception(ocEM.ErrorLog);
                     }
                     else
@@ -394,7 +394,7 @@ namespace Event
                         parentNode6.AppendChild(node91);
 
                         dt15 = ocEM.GetDressCodeType("Woman");
-                        if (dt13 == null)
+                        if (dt15 == null)
                             throw new Exception(ocEM.ErrorLog);
                     }
                     else

@@ -336,9 +336,9 @@ namespace Event
                 }       
 
                 // If the status query returns several rows, the last one wins. If it returns none,
-                // Date stays DateTime.MinValue and the fields below stay empty.
+                // Date stays 1900-01-01 and the fields below stay empty.
                 string days = "", occname = "", Count = "";
-                DateTime Date = new DateTime();
+                DateTime Date = new DateTime(1900, 1, 1);
                 foreach (DataRow dr in dtEventCuurentStatus.Rows)
                 {
                     Count = Convert.ToString(dr["Status"]);
@@ -795,7 +795,7 @@ namespace Event
                         occnodeman.AppendChild(nodeman);
 
                         dtman = ocEM.GetDressCodeType("Man");
-                        if (dtDrink == null)
+                        if (dtman == null)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
@@ -842,7 +842,7 @@ namespace Event
                         occnodewoman.AppendChild(nodewoman);
 
                         dtwoman = ocEM.GetDressCodeType("Woman");
-                        if (dtDrink == null)
+                        if (dtwoman == null)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
@@ -2714,7 +2714,7 @@ namespace Event
                         occnodeman.AppendChild(nodeman);
 
                         dtman = ocEM.GetDressCodeType("Man");
-                        if (dtDrink == null)
+                        if (dtman == null)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
@@ -2761,7 +2761,7 @@ namespace Event
                         occnodewoman.AppendChild(nodewoman);
 
                         dtwoman = ocEM.GetDressCodeType("Woman");
-                        if (dtDrink == null)
+                        if (dtwoman == null)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }

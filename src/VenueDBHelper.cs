@@ -350,7 +350,7 @@ namespace Event
                 osqlParam[1] = new SqlParameter("@VenueName", SqlDbType.NVarChar, 100);
                 osqlParam[1].Value = vVenueName;
 
-                osqlParam[2] = new SqlParameter("@VenueAdd", SqlDbType.NVarChar, 100);
+                osqlParam[2] = new SqlParameter("@VenueAdd", SqlDbType.NVarChar);
                 osqlParam[2].Value = vVenueAdd;
 
                 this.ocSql.ExecuteNonQuery(ocSql.connString(), CommandType.StoredProcedure, sProcName, osqlParam);
@@ -429,9 +429,7 @@ namespace Event
                 osqlParam[0] = new SqlParameter("@VenueName", SqlDbType.NVarChar, 100);
                 osqlParam[0].Value = vVenueName;
 
-                // Limited to 100 characters here, while StoreVenueMaster sends the address with no
-                // fixed size.
-                osqlParam[1] = new SqlParameter("@VenueAddress", SqlDbType.NVarChar, 100);
+                osqlParam[1] = new SqlParameter("@VenueAddress", SqlDbType.NVarChar);
                 osqlParam[1].Value = vVenueAddress;
 
                 objSQLConn = this.ocSql.OpenDatabaseConnection();

@@ -183,6 +183,11 @@ namespace Event.Tests
             Assert.Equal("1", Success(oJson.StoreOccMenuDrinkNew(iOcc, "2", "5", 1, 1, oWedding.EventId)));
             Assert.Equal(new[] { "1" }, Values(oJson.GetOccMenu(iOcc), "Menu", "MenuId"));
             Assert.Equal(new[] { "4" }, Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
+            // With nobody attending, the last menu and drink go too.
+            Assert.Equal("1", Success(oJson.StoreOccMenuNew(iOcc, 1, 1, oWedding.EventId)));
+            Assert.Equal("1", Success(oJson.StoreOccDrinkNew(iOcc, 4, 1, oWedding.EventId)));
+            Assert.Empty(Values(oJson.GetOccMenu(iOcc), "Menu", "MenuId"));
+            Assert.Empty(Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
         }
 
         // J20: a menu or drink that a guest chose, or the last one of an occasion with attending guests, is refused.
@@ -209,9 +214,23 @@ namespace Event.Tests
                 "[{\"occid\":" + iOcc + ",\"menuid\":1},{\"occid\":" + iOcc + ",\"menuid\":2}]",
                 "[{\"occid\":" + iOcc + ",\"drinkid\":3}]", oWedding.EventId);
             Assert.Equal("2", Success(sCheck));
-            Assert.Equal(new[] { "2" }, Values(sCheck, "Menus", "MenuId"));
-            Assert.Equal(new[] { "Non-Vegetarian" }, Values(sCheck, "Menus", "MenuName"));
+            // Menu 1 is nobody's choice, but removing both would leave the attending guest no menu.
+            Assert.Equal(new[] { "1", "2" }, Values(sCheck, "Menus", "MenuId"));
+            Assert.Equal(new[] { "Vegetarian", "Non-Vegetarian" }, Values(sCheck, "Menus", "MenuName"));
             Assert.Equal(new[] { "Wine" }, Values(sCheck, "Drinks", "DrinkName"));
+
+            // Nobody chose them, but one request may not remove every menu or drink while a guest attends.
+            int iOcc2 = NewOccasion(oWedding, "Sundowner");
+            oJson.StoreOccMenu(iOcc2, "1_3");
+            oJson.StoreOccDrink(iOcc2, "3_4");
+            AddGuest(oWedding, iOcc2, 1, 0, 0);
+            Assert.Equal("2", Success(oJson.StoreOccMenuDrinkNew(iOcc2, "1_3", "", 1, 0, oWedding.EventId)));
+            Assert.Equal("2", Success(oJson.StoreOccMenuDrinkNew(iOcc2, "", "3_4", 0, 1, oWedding.EventId)));
+            Assert.Equal(new[] { "1", "3" }, Values(oJson.GetOccMenu(iOcc2), "Menu", "MenuId"));
+            Assert.Equal(new[] { "3", "4" }, Values(oJson.GetOccDrink(iOcc2), "Drinks", "DrinkId"));
+            sCheck = oJson.CheckIsMenuAndDrinkAssigned("[]",
+                "[{\"occid\":" + iOcc2 + ",\"drinkid\":3},{\"occid\":" + iOcc2 + ",\"drinkid\":4}]", oWedding.EventId);
+            Assert.Equal(new[] { "3", "4" }, Values(sCheck, "Drinks", "DrinkId"));
         }
 
         // J21
@@ -357,6 +376,8 @@ namespace Event.Tests
             string sDress = oJson.GetOccDressCode(iOcc);
             Assert.Equal(new[] { "Traditional Sherwani" }, Values(sDress, "Man", "DressCode"));
             Assert.Equal(new[] { "Traditional Saree" }, Values(sDress, "Woman", "DressCode"));
+            Assert.True(new EventMgntDBHelper().OccDressStatusInValid(iOcc, 4));
+            Assert.Empty(Values(oJson.GetOccDressCode(iOcc), "Man", "DressCode"));
         }
     }
 }

@@ -189,6 +189,7 @@ namespace Event.Tests
             Assert.Contains("occasion not found", (string)oReply["data"]);
             Assert.Equal(sBefore, OccasionRow(iForeignOcc));
             Assert.Equal("0", Text("SELECT COUNT(*) FROM occasion_log WHERE Occ_Id = @p0", iForeignOcc));
+            Assert.False(new EventMgnt().UpdateEventTable(iForeignOcc, 1, 3, 3, oWedding.HostId, DateTime.Now, oWedding.EventId));
         }
 
         [Fact]

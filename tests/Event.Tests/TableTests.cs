@@ -99,6 +99,9 @@ namespace Event.Tests
             Assert.False(oJson.ErrorFlag);
             Assert.Equal("Table 1:1:4:1,2,3,4", Tables(iOccId));
 
+            // Forced without shrinking: only the type changes.
+            Assert.Equal("1", Parse(oJson.UpdateTableYes(iTable, 2, 4, oWedding.HostId))["Success"]);
+            Assert.Equal("Table 1:2:4:1,2,3,4", Tables(iOccId));
             // Forced: the empty chairs go first, so the guest keeps chair 2 ...
             Assert.Equal("1", Parse(oJson.UpdateTableYes(iTable, 1, 1, oWedding.HostId))["Success"]);
             Assert.Equal("Table 1:1:1:2", Tables(iOccId));

@@ -70,6 +70,11 @@ namespace Event.Tests
             Assert.False(oVenue.StoreVenueMaster(TestDb.Unique("Too Long"), new string('A', 120), "", "", "", 1));
             Assert.True(oVenue.ErrorFlag);
             Assert.StartsWith("StoreVenueMaster :DB_StoreVenueMaster :", oVenue.ErrorLog);
+
+            string sName = TestDb.Unique("Short");
+            oVenue.StoreVenueMaster(sName, "2 Short Street", "", "", "", 1);
+            Assert.False(oVenue.UpdateVanueMaster(oVenue.GetVenueId(sName, "2 Short Street", "", "", "", 1), sName, new string('A', 120)));
+            Assert.Single(oVenue.CheckVenueNameAdd(sName, "2 Short Street").Rows);
         }
     }
 }
