@@ -82,7 +82,6 @@ namespace Event.Tests
             return vDoc.SelectSingleNode("/Event/EventOcc/OccDetails[EventId='" + vOccId + "']");
         }
 
-        // J28
         [Fact]
         public void ListsFiltersAndCountsAnOccasionsGuests()
         {
@@ -108,7 +107,6 @@ namespace Event.Tests
             Assert.Equal("5", Parse(oJson.OccUserCount(p.Sangeet, p.W.EventId))["UserCount"]);
         }
 
-        // J28, J29: the harmless mistake
         [Fact]
         public void OccasionWithNoGuestsGivesEmptyListsAndZeroCounts()
         {
@@ -130,7 +128,6 @@ namespace Event.Tests
             Assert.Empty(oDoc.SelectNodes("/Users/UserDetails/UserDetail").Cast<XmlNode>());
         }
 
-        // J29
         [Fact]
         public void GuestBoardGroupsEventUsersByReply()
         {
@@ -161,7 +158,6 @@ namespace Event.Tests
             Assert.Empty(Board(3, "Nina"));
         }
 
-        // J15
         [Fact]
         public void PerOccasionInvitationDetailsForOneUser()
         {
@@ -185,7 +181,6 @@ namespace Event.Tests
             Assert.Equal("0", OccNode(oDoc, p.Reception)["GuestStatus"].InnerText);
         }
 
-        // J15: the harmless mistake
         [Fact]
         public void UnknownUserGetsBlankNameAndNoReplies()
         {
@@ -196,7 +191,6 @@ namespace Event.Tests
             Assert.Equal(new[] { "0", "0", "" }, new[] { (string)oSangeet["GuestStatus"], (string)oSangeet["OccTableId"], (string)oSangeet["TableId"] });
         }
 
-        // J16
         [Fact]
         public void OverviewFileForAHostAndForAGuest()
         {
@@ -226,7 +220,6 @@ namespace Event.Tests
             Assert.Equal(2, oWebHost.SelectNodes("/Event/EventOcc/OccDetails").Count);
         }
 
-        // J16: the harmless mistakes
         [Fact]
         public void OverviewFallsBackToCataloguesAndRoleZero()
         {
@@ -238,7 +231,6 @@ namespace Event.Tests
             Assert.Null(oSangeet.SelectSingleNode("Menu/MenuDetails"));
         }
 
-        // J17
         [Fact]
         public void RsvpDetailsFlagTheOccasionsOfTheSchedule()
         {

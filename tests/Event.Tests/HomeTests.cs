@@ -11,7 +11,7 @@ using static Event.Tests.TestDb;
 
 namespace Event.Tests
 {
-    /// <summary>Couple and countdown (J32), the home screen files (J33) and guest-group quotas (J35).</summary>
+    /// <summary>Couple and countdown, the home screen files and guest-group quotas.</summary>
     public class HomeTests
     {
         private static readonly string sMediaURL = ConfigurationManager.AppSettings["MediaURL"];

@@ -12,7 +12,7 @@ using static Event.Tests.TestDb;
 
 namespace Event.Tests
 {
-    /// <summary>Option catalogues, occasion menus / drinks / dress codes and guests' choices (issue 7).</summary>
+    /// <summary>Option catalogues, occasion menus / drinks / dress codes and guests' choices.</summary>
     public class MenuTests
     {
         /// <summary>The values of one field of every entry of a list in the reply.</summary>
@@ -57,7 +57,6 @@ namespace Event.Tests
             return vWedding.AddOccasion(vName, DateTime.Today.AddDays(60), 0, 0);
         }
 
-        // J6
         [Fact]
         public void OptionCataloguesListTheMasterRows()
         {
@@ -82,7 +81,6 @@ namespace Event.Tests
             Assert.Contains(dtDress.Rows.Cast<DataRow>(), r => Convert.ToString(r["DressCode"]) == "Black Tie" && Convert.ToString(r["DresType"]) == "Man");
         }
 
-        // J18
         [Fact]
         public void ShowsWhatAnOccasionOffers()
         {
@@ -120,7 +118,6 @@ namespace Event.Tests
             File.Delete(sPath);
         }
 
-        // J19
         [Fact]
         public void AssignsMenusAndDrinksReplacingTheEarlierSelection()
         {
@@ -147,7 +144,7 @@ namespace Event.Tests
             Assert.DoesNotContain("4", Values(oJson.GetOccMenu(iOcc), "Menu", "MenuId"));
         }
 
-        // J19, J20: text that is not JSON, or an object without its id, is answered with Success "0".
+        // Text that is not JSON, or an object without its id, is answered with Success "0".
         [Fact]
         public void JsonThatDoesNotParseAnswersZero()
         {
@@ -162,7 +159,6 @@ namespace Event.Tests
             Assert.Empty(Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
         }
 
-        // J20
         [Fact]
         public void GuardedAddAndRemoveOfMenusAndDrinks()
         {
@@ -190,7 +186,7 @@ namespace Event.Tests
             Assert.Empty(Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
         }
 
-        // J20: a menu or drink that a guest chose, or the last one of an occasion with attending guests, is refused.
+        // A menu or drink that a guest chose, or the last one of an occasion with attending guests, is refused.
         [Fact]
         public void RemovalOfAChosenMenuIsRefusedWithItsName()
         {
@@ -233,7 +229,6 @@ namespace Event.Tests
             Assert.Equal(new[] { "3", "4" }, Values(sCheck, "Drinks", "DrinkId"));
         }
 
-        // J21
         [Fact]
         public void WithdrawingInvalidatesTheGuestsChoices()
         {
@@ -260,7 +255,7 @@ namespace Event.Tests
             Assert.Empty(Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
         }
 
-        // J21: a menu held by another guest is left alone.
+        // A menu held by another guest is left alone.
         [Fact]
         public void CheckOccMenuLeavesAMenuOthersHold()
         {
@@ -278,7 +273,7 @@ namespace Event.Tests
             Assert.Equal(new[] { "1", "2" }, Values(oJson.GetOccMenu(iOcc), "Menu", "MenuId"));
         }
 
-        // J21, mended slip: the forced removals invalidate the guests' choices on that occasion.
+        // The forced removals invalidate the guests' choices on that occasion.
         [Fact]
         public void ForcedRemovalInvalidatesChoicesOnThatOccasion()
         {
@@ -302,7 +297,6 @@ namespace Event.Tests
             Assert.Equal(new[] { "3" }, Values(oJson.GetOccDrink(iOcc), "Drinks", "DrinkId"));
         }
 
-        // J22
         [Fact]
         public void NamedEntriesOfOneOccasion()
         {
@@ -331,7 +325,6 @@ namespace Event.Tests
             Assert.Equal(new[] { iOcc.ToString() }, Values(sDrinks, "Drinks", "OccId"));
         }
 
-        // J23
         [Fact]
         public void EventWideNamedMenusAndDrinks()
         {
@@ -364,7 +357,6 @@ namespace Event.Tests
             Assert.Equal(new[] { "Sweet Lassi" }, Values(oJson.GetOccDrinkNew(oWedding.EventId), "Drinks", "DrinkName"));
         }
 
-        // J24
         [Fact]
         public void SetsAnOccasionsDressCodesReplacingTheOldOnes()
         {

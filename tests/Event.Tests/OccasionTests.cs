@@ -12,7 +12,7 @@ using static Event.Tests.TestDb;
 
 namespace Event.Tests
 {
-    /// <summary>Create, list and read occasions; sign-up lists; a user's events; the default task plan; status codes (issue 4).</summary>
+    /// <summary>Create, list and read occasions; sign-up lists; a user's events; the default task plan; status codes.</summary>
     public class OccasionTests
     {
         private static List<JsonObject> List(string vJson, string vList)
@@ -54,7 +54,7 @@ namespace Event.Tests
             return Text("SELECT CONCAT(v.Venue_Name, '|', v.Venue_Address) FROM occasions o JOIN venue_master v ON v.Id = o.Venue_Id WHERE o.Id = @p0", vOccId);
         }
 
-        // ------------------------------------------------------------------ J7 create an occasion
+        // ------------------------------------------------------------------ create an occasion
 
         [Fact]
         public void StoreEventMaster_CreatesVenueLayoutTablesChairsAndAttendance()
@@ -132,7 +132,7 @@ namespace Event.Tests
             Assert.Equal("StoreEventMaster :Invalid image name", (string)Parse(sReply)["data"]);
         }
 
-        // ------------------------------------------------------------------ J12 default task plan
+        // ------------------------------------------------------------------ default task plan
 
         [Fact]
         public void DefaultTaskTemplatesAreListed()
@@ -178,7 +178,7 @@ namespace Event.Tests
             Assert.Equal(1, oEM.GetPenddingDefaultTask(oWedding.EventId).Rows.Count);
         }
 
-        // ------------------------------------------------------------------ J13 list occasions
+        // ------------------------------------------------------------------ list occasions
 
         [Fact]
         public void ListsTheEventsOccasionsDatedFirst()
@@ -230,7 +230,7 @@ namespace Event.Tests
             Assert.Equal(0, oDoc.SelectSingleNode("/Event/EventOcc").ChildNodes.Count);
         }
 
-        // ------------------------------------------------------------------ J14 one occasion's details
+        // ------------------------------------------------------------------ one occasion's details
 
         [Fact]
         public void OccasionDetailsWithLayoutCountsAndVenue()
@@ -288,7 +288,7 @@ namespace Event.Tests
             Assert.Equal("", oNode["ImageURL"].InnerText);
         }
 
-        // ------------------------------------------------------------------ J4 sign-up lists
+        // ------------------------------------------------------------------ sign-up lists
 
         [Fact]
         public void SignUpListsEventsAndRelations()
@@ -309,7 +309,7 @@ namespace Event.Tests
             Assert.Contains(dtAll.Rows.Cast<DataRow>(), r => Convert.ToInt32(r["EventId"]) == oSecond.EventId);
         }
 
-        // ------------------------------------------------------------------ J27 a user's events
+        // ------------------------------------------------------------------ a user's events
 
         [Fact]
         public void UsersEventsByMobileNumber()
@@ -334,7 +334,7 @@ namespace Event.Tests
             Assert.Empty(List(new EventMgntXMLJson().GetUserEventList(TestDb.Unique("00")), "EventList"));
         }
 
-        // ------------------------------------------------------------------ J40 status codes
+        // ------------------------------------------------------------------ status codes
 
         [Fact]
         public void EventAndTableStatusCodesAreWritten()

@@ -12,7 +12,7 @@ using static Event.Tests.TestDb;
 
 namespace Event.Tests
 {
-    /// <summary>Update, save by flag, delete and order occasions (issue 5: J8-J11).</summary>
+    /// <summary>Update, save by flag, delete and order occasions.</summary>
     public class OccasionUpdateTests
     {
         private static readonly DateTime NoDate = new DateTime(1900, 1, 1);
@@ -99,7 +99,7 @@ namespace Event.Tests
             return Parse(new EventMgntXMLJson().EventwiseOccDetails(vWedding.EventId, vWedding.HostId));
         }
 
-        // ------------------------------------------------------------------ J8 update an occasion
+        // ------------------------------------------------------------------ update an occasion
 
         [Fact]
         public void UpdateEventMaster_WritesChangesLogsOldValuesRedatesTasksAndNotifiesAttendingGuests()
@@ -224,7 +224,7 @@ namespace Event.Tests
             Assert.Equal("hall.jpg", Text("SELECT Event_Image FROM occasions WHERE Id = @p0", iOccId));
         }
 
-        // ------------------------------------------------------------------ J9 save the form by flag
+        // ------------------------------------------------------------------ save the form by flag
 
         [Fact]
         public void FlagFiveCreatesFlagSixUpdatesAnyOtherFlagDoesNothing()
@@ -249,7 +249,7 @@ namespace Event.Tests
                 Text("SELECT GROUP_CONCAT(CONCAT(Id, ':', Occ_Name) ORDER BY Id) FROM occasions WHERE Event_Id = @p0", oWedding.EventId));
         }
 
-        // ------------------------------------------------------------------ J10 delete an occasion
+        // ------------------------------------------------------------------ delete an occasion
 
         [Fact]
         public void DeleteOccassion_RemovesItAndRedatesEventAndTasksFromTheEarliestRemaining()
@@ -285,7 +285,7 @@ namespace Event.Tests
             Assert.Equal(iTask + "/2030-01-01", Text("SELECT CONCAT(Id, '/', DATE_FORMAT(Task_Date, '%Y-%m-%d')) FROM task_mgnt WHERE Event_Id = @p0", oWedding.EventId));
         }
 
-        // ------------------------------------------------------------------ J11 order undated occasions
+        // ------------------------------------------------------------------ order undated occasions
 
         [Fact]
         public void ListsUndatedOccasionsInPriorityOrderAndSavesANewOrder()

@@ -11,7 +11,7 @@ using static Event.Tests.TestDb;
 
 namespace Event.Tests
 {
-    /// <summary>Save-the-date templates (J36), storing designs (J37), listing and opening them (J38), favourite and selected (J39).</summary>
+    /// <summary>Save-the-date templates, storing designs, listing and opening them, favourite and selected.</summary>
     public class SaveTheDateTests
     {
         private static readonly string sMediaURL = ConfigurationManager.AppSettings["MediaURL"];

@@ -7,7 +7,7 @@ using static Event.Tests.TestDb;
 
 namespace Event.Tests
 {
-    /// <summary>Add tables to an occasion; resize, retype and rename a table (issue 6: J30, J31).</summary>
+    /// <summary>Add tables to an occasion; resize, retype and rename a table.</summary>
     public class TableTests
     {
         private static readonly DateTime Day = new DateTime(2031, 6, 12);
@@ -36,7 +36,7 @@ namespace Event.Tests
             return iGuest;
         }
 
-        // ------------------------------------------------------------------ J30 add tables
+        // ------------------------------------------------------------------ add tables
 
         [Fact]
         public void StoreOccWiseTable_ContinuesTheNumberingWithChairsForEachNewTable()
@@ -65,7 +65,7 @@ namespace Event.Tests
             Assert.Equal("Table 1:3:2:1,2", Tables(iOccId));
         }
 
-        // ------------------------------------------------------------------ J31 resize, retype, rename
+        // ------------------------------------------------------------------ resize, retype, rename
 
         [Fact]
         public void UpdateTable_AddsChairsAfterTheLastAndDropsTheLastOnesWhileNobodySits()
