@@ -1474,15 +1474,15 @@ namespace Event
             try
             {
                 ClearErrors();
-                int vStatus = ocEMDB.GetGuestOccStatus(vOccId,vUserId);
-                if (vStatus == 0)
+                int lStatus = ocEMDB.GetGuestOccStatus(vOccId,vUserId);
+                if (lStatus == 0)
                 {
                     if (ocEMDB.ErrorFlag)
                     {
                         throw new Exception(ocEMDB.ErrorLog);
                     }
                 }
-                return vStatus;
+                return lStatus;
             }
             catch (Exception ex)
             {
@@ -1917,15 +1917,15 @@ namespace Event
             try
             {
                 ClearErrors();
-                string vEventName = ocEMDB.GetEventName(vEventId);
-                if (vEventName == string.Empty)
+                string lEventName = ocEMDB.GetEventName(vEventId);
+                if (lEventName == string.Empty)
                 {
                     if (ocEMDB.ErrorFlag)
                     {
                         throw new Exception(ocEMDB.ErrorLog);
                     }
                 }
-                return vEventName;
+                return lEventName;
             }
             catch (Exception ex)
             {
@@ -2831,15 +2831,15 @@ namespace Event
             try
             {
                 ClearErrors();
-                int EoccassionsPriority = ocEMDB.GetWOOccLastPriority(vEventId);
-                if (EoccassionsPriority == 0)
+                int lLastPriority = ocEMDB.GetWOOccLastPriority(vEventId);
+                if (lLastPriority == 0)
                 {
                     if (ocEMDB.ErrorFlag)
                     {
                         throw new Exception(ocEMDB.ErrorLog);
                     }
                 }
-                return EoccassionsPriority;
+                return lLastPriority;
             }
             catch (Exception ex)
             {
