@@ -150,8 +150,8 @@ namespace Event
 
                 // A null or DBNull scalar converts to 0, so "no match" and "failed" both return 0.
                 // Check ErrorFlag to tell them apart.
-                Int32 cnt = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt ;
+                Int32 eventMasterId = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return eventMasterId;
             }
             catch (Exception e)
             {
@@ -684,8 +684,8 @@ namespace Event
                 param[6] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 param[6].Value = vEventId;
 
-                Int32 cnt = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                Int32 tableId = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return tableId;
             }
             catch (Exception e)
             {
@@ -761,8 +761,8 @@ namespace Event
                 param[6] = new SqlParameter("@TableTypeId", SqlDbType.Int);
                 param[6].Value = vTableTypeId;
 
-                Int32 cnt = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                Int32 tableMasterId = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return tableMasterId;
             }
             catch (Exception e)
             {
@@ -1770,8 +1770,8 @@ namespace Event
                 param[1] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 param[1].Value = vEventId;
 
-                string cnt = Convert.ToString(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                string tableName = Convert.ToString(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return tableName;
             }
             catch (Exception e)
             {
@@ -2195,8 +2195,8 @@ namespace Event
                 param[0] = new SqlParameter("@TableId", SqlDbType.BigInt);
                 param[0].Value = vTableId;
 
-                Int32 cnt = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                Int32 lastChairNo = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return lastChairNo;
             }
             catch (Exception e)
             {
@@ -2319,8 +2319,8 @@ namespace Event
                 param[1] = new SqlParameter("@OccId", SqlDbType.BigInt);
                 param[1].Value = vOccId;
 
-                Int32 cnt = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                Int32 status = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return status;
             }
             catch (Exception e)
             {
@@ -3045,8 +3045,8 @@ namespace Event
                 param[0] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 param[0].Value = vEventId;
 
-                string cnt = Convert.ToString(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                string eventName = Convert.ToString(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return eventName;
             }
             catch (Exception e)
             {
@@ -4608,8 +4608,8 @@ namespace Event
                 param[0] = new SqlParameter("@EventId", SqlDbType.BigInt);
                 param[0].Value = vEventId;
 
-                Int32 cnt = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
-                return cnt;
+                Int32 lastPriority = Convert.ToInt32(this.ocSql.ExecuteScalar(ocSql.connString(), CommandType.StoredProcedure, cmdText, param));
+                return lastPriority;
             }
             catch (Exception e)
             {
