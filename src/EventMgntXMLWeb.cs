@@ -485,19 +485,19 @@ namespace Event
                 XmlElement Days = doc.CreateElement("Days");
                 if (days != "")
                 {
-                    Days.InnerText = Convert.ToString(days);
+                    Days.InnerText = days;
                 }
                 root.AppendChild(Days);
 
                 XmlElement Occname = doc.CreateElement("Occname");
                 if (occname != "")
                 {
-                    Occname.InnerText = Convert.ToString(occname);
+                    Occname.InnerText = occname;
                 }
                 root.AppendChild(Occname);
 
                 XmlElement Count1 = doc.CreateElement("DaysToGO");
-                Count1.InnerText = Convert.ToString(Count);
+                Count1.InnerText = Count;
                 root.AppendChild(Count1);
 
                 XmlElement MonthName = doc.CreateElement("MonthName");
@@ -591,22 +591,22 @@ namespace Event
                     XmlElement venuenode = doc.CreateElement("VenueName");
                     if (venueName != "")
                     {
-                        venuenode.InnerText = Convert.ToString(venueName);
+                        venuenode.InnerText = venueName;
                     }
                     child.AppendChild(venuenode);
 
                     XmlElement occnamenode = doc.CreateElement("EventName");
-                    occnamenode.InnerText = Convert.ToString(occName);
+                    occnamenode.InnerText = occName;
                     child.AppendChild(occnamenode);
 
 
                     string strDays = occDate.DayOfWeek.ToString();
                     XmlElement occdatenode = doc.CreateElement("EventDate");
-                    occdatenode.InnerText = Convert.ToDateTime(occDate).ToString("dd/MM/yyyy");
+                    occdatenode.InnerText = occDate.ToString("dd/MM/yyyy");
                     child.AppendChild(occdatenode);
 
                     XmlElement occTimenode = doc.CreateElement("EventTime");
-                    occTimenode.InnerText = Convert.ToDateTime(occTime).ToString("HH:mm");
+                    occTimenode.InnerText = occTime.ToString("HH:mm");
                     child.AppendChild(occTimenode);
 
                     XmlElement occdiscriptionnode = doc.CreateElement("Discription");
@@ -618,10 +618,10 @@ namespace Event
                     // for guests as well.
                     if (vRoleId != 4)
                     {
-                        occdiscriptionnode.InnerText = Convert.ToString(discription);
+                        occdiscriptionnode.InnerText = discription;
                         if (imageurl != "")
                         {
-                            occImgnode.InnerText = Convert.ToString(imageurl);
+                            occImgnode.InnerText = imageurl;
                         }
 
                     }
@@ -1067,7 +1067,7 @@ namespace Event
                                 xelmtid.InnerText = Convert.ToString(vModuleId);
                                 xelModule.AppendChild(xelmtid);
                                 XmlElement xelmtname = doc.CreateElement("ModuleName");
-                                xelmtname.InnerText = Convert.ToString(vModuleName);
+                                xelmtname.InnerText = vModuleName;
                                 xelModule.AppendChild(xelmtname);
                             }
                         }
@@ -1086,7 +1086,7 @@ namespace Event
                                 xelmtid.InnerText = Convert.ToString(vModuleId);
                                 xelModule.AppendChild(xelmtid);
                                 XmlElement xelmtname = doc.CreateElement("ModuleName");
-                                xelmtname.InnerText = Convert.ToString(vModuleName);
+                                xelmtname.InnerText = vModuleName;
                                 xelModule.AppendChild(xelmtname);
                             }
                         }
@@ -1098,7 +1098,7 @@ namespace Event
                             xelmtid.InnerText = Convert.ToString(vModuleId);
                             xelModule.AppendChild(xelmtid);
                             XmlElement xelmtname = doc.CreateElement("ModuleName");
-                            xelmtname.InnerText = Convert.ToString(vModuleName);
+                            xelmtname.InnerText = vModuleName;
                             xelModule.AppendChild(xelmtname);
                         }
                     }
@@ -1111,7 +1111,7 @@ namespace Event
                         xelmtid.InnerText = Convert.ToString(vModuleId);
                         xelModule.AppendChild(xelmtid);
                         XmlElement xelmtname = doc.CreateElement("ModuleName");
-                        xelmtname.InnerText = Convert.ToString(vModuleName);
+                        xelmtname.InnerText = vModuleName;
                         xelModule.AppendChild(xelmtname);
                     }
                 }
@@ -1329,27 +1329,27 @@ namespace Event
                     childevent.AppendChild(venueid);
 
                     XmlElement ocvenuenode = doc.CreateElement("VenueName");
-                    ocvenuenode.InnerText = Convert.ToString(venueName);
+                    ocvenuenode.InnerText = venueName;
                     childevent.AppendChild(ocvenuenode);
 
                     XmlElement ocnode = doc.CreateElement("EventName");
-                    ocnode.InnerText = Convert.ToString(occName);
+                    ocnode.InnerText = occName;
                     childevent.AppendChild(ocnode);
 
                     XmlElement ocdatenode = doc.CreateElement("EventDate");
-                    ocdatenode.InnerText = Convert.ToDateTime(occDate).ToString("dd-MM-yyyy");
+                    ocdatenode.InnerText = occDate.ToString("dd-MM-yyyy");
                     childevent.AppendChild(ocdatenode);
 
                     XmlElement octimenode = doc.CreateElement("EventTime");
-                    octimenode.InnerText = Convert.ToDateTime(occTime).ToString("HH:mm");
+                    octimenode.InnerText = occTime.ToString("HH:mm");
                     childevent.AppendChild(octimenode);
 
                     XmlElement ocdiscriptnode = doc.CreateElement("Discription");
-                    ocdiscriptnode.InnerText = Convert.ToString(discription);
+                    ocdiscriptnode.InnerText = discription;
                     childevent.AppendChild(ocdiscriptnode);
 
                     XmlElement ocnodeImg = doc.CreateElement("ImageURL");
-                    ocnodeImg.InnerText = Convert.ToString(imageurl);
+                    ocnodeImg.InnerText = imageurl;
                     childevent.AppendChild(ocnodeImg);
 
                     if (dtTable.Rows.Count > 0)
@@ -1645,7 +1645,7 @@ namespace Event
                 // The log prefix does not match the method name, so search for this text when
                 // tracing its errors.
                 cErrorLog = "GetEventUserGroupRemCountXML :" + e.Message;
-                objErr.GetErrorMessage(cErrorLog, Convert.ToString("Wedding"));
+                objErr.GetErrorMessage(cErrorLog, "Wedding");
                 return false;
             }
         }      
@@ -1765,8 +1765,7 @@ namespace Event
         /// </summary>
         private string giveJson(object convertme)
         {
-            string p_pushAd = Jayrock.Json.Conversion.JsonConvert.ExportToString(convertme);
-            return p_pushAd;
+            return Jayrock.Json.Conversion.JsonConvert.ExportToString(convertme);
         }
 
         /// <summary>
@@ -1991,8 +1990,7 @@ namespace Event
                 }
                 else
                 {
-                    string str1 = vTableName.Remove(0, 5);
-                    vTblNo = Convert.ToInt32(str1);
+                    vTblNo = Convert.ToInt32(vTableName.Remove(0, 5));
                     vTblNo++;
                 }
 
@@ -2326,7 +2324,7 @@ namespace Event
                                                        " has changed. We have updated the Venue : " +
                                                         vEventDate.ToString("dd-MM-yyyy") + " and Occasion Name and Time   . We look forward to seeing you there!";
 
-                                    string vJson = ocGuest.JsonForSendNotification(vEventId,vAlert, Convert.ToInt32(UserId)
+                                    string vJson = ocGuest.JsonForSendNotification(vEventId,vAlert, UserId
                                                                                 ,"UpdateOccasion",vOccId);
                                     // A null payload or a failed send stops the loop only when the
                                     // helper's ErrorFlag is set. Otherwise the next token is
@@ -2513,12 +2511,12 @@ namespace Event
                     XmlElement venuenode = doc.CreateElement("VenueName");
                     if (venueName != "")
                     {
-                        venuenode.InnerText = Convert.ToString(venueName);
+                        venuenode.InnerText = venueName;
                     }
                     child.AppendChild(venuenode);
 
                     XmlElement occnamenode = doc.CreateElement("EventName");
-                    occnamenode.InnerText = Convert.ToString(occName);
+                    occnamenode.InnerText = occName;
                     child.AppendChild(occnamenode);
 
 
@@ -2526,11 +2524,11 @@ namespace Event
                     XmlElement occdatenode = doc.CreateElement("EventDate");
                     // The date renders as e.g. "Friday,20 Jun 2025", using the English day name
                     // from DayOfWeek.
-                    occdatenode.InnerText = strDays + "," + Convert.ToDateTime(occDate).ToString("dd MMM yyyy");
+                    occdatenode.InnerText = strDays + "," + occDate.ToString("dd MMM yyyy");
                     child.AppendChild(occdatenode);
 
                     XmlElement occTimenode = doc.CreateElement("EventTime");
-                    occTimenode.InnerText = Convert.ToDateTime(occTime).ToString("HH:mm");
+                    occTimenode.InnerText = occTime.ToString("HH:mm");
                     child.AppendChild(occTimenode);
 
                     XmlElement occdiscriptionnode = doc.CreateElement("Discription");
@@ -2539,10 +2537,10 @@ namespace Event
                     XmlElement occImgnode = doc.CreateElement("ImageURL");
                     child.AppendChild(occImgnode);
 
-                     occdiscriptionnode.InnerText = Convert.ToString(discription);
+                     occdiscriptionnode.InnerText = discription;
                     if (imageurl != "")
                     {
-                        occImgnode.InnerText = Convert.ToString(imageurl);
+                        occImgnode.InnerText = imageurl;
                     }
 
                     if (dttable.Rows.Count > 0)
@@ -2973,27 +2971,27 @@ namespace Event
                     child.AppendChild(venueid);
 
                     XmlElement venuenode = doc.CreateElement("VenueName");
-                    venuenode.InnerText = Convert.ToString(venueName);
+                    venuenode.InnerText = venueName;
                     child.AppendChild(venuenode);
 
                     XmlElement occnamenode = doc.CreateElement("EventName");
-                    occnamenode.InnerText = Convert.ToString(occName);
+                    occnamenode.InnerText = occName;
                     child.AppendChild(occnamenode);
 
                     XmlElement occdatenode = doc.CreateElement("EventDate");
-                    occdatenode.InnerText = Convert.ToDateTime(occDate).ToString("dd-MM-yyyy");
+                    occdatenode.InnerText = occDate.ToString("dd-MM-yyyy");
                     child.AppendChild(occdatenode);
 
                     XmlElement occTimenode = doc.CreateElement("EventTime");
-                    occTimenode.InnerText = Convert.ToDateTime(occTime).ToString("HH:mm");
+                    occTimenode.InnerText = occTime.ToString("HH:mm");
                     child.AppendChild(occTimenode);
 
                     XmlElement occdiscriptionnode = doc.CreateElement("Discription");
-                    occdiscriptionnode.InnerText = Convert.ToString(discription);
+                    occdiscriptionnode.InnerText = discription;
                     child.AppendChild(occdiscriptionnode);
 
                     XmlElement occImgnode = doc.CreateElement("ImageURL");
-                    occImgnode.InnerText = Convert.ToString(imageurl);
+                    occImgnode.InnerText = imageurl;
                     child.AppendChild(occImgnode);
 
                     if (dttable.Rows.Count > 0)
@@ -3019,8 +3017,8 @@ namespace Event
                     }
                     else
                     {
-                        DataRow[] foundAuthors = dtsel.Select("OccId='"+occId+"'");
-                        if (foundAuthors.Length != 0)
+                        DataRow[] foundRows = dtsel.Select("OccId='"+occId+"'");
+                        if (foundRows.Length != 0)
                         {
                             XmlElement xelst = doc.CreateElement("SelectFlag");
                             xelst.InnerText = Convert.ToString(1);
@@ -3263,11 +3261,11 @@ namespace Event
                     if (dtUserTable.Rows.Count == 0)
                     {
                         XmlElement nodetabid = doc.CreateElement("TableId");
-                        nodetabid.InnerText = Convert.ToString("");
+                        nodetabid.InnerText = "";
                         child.AppendChild(nodetabid);
 
                         XmlElement nodetabname = doc.CreateElement("TableName");
-                        nodetabname.InnerText = Convert.ToString("");
+                        nodetabname.InnerText = "";
                         child.AppendChild(nodetabname);
                     }
                     else
@@ -3413,13 +3411,13 @@ namespace Event
                     occid.InnerText = Convert.ToString(vMenuId);
                     child.AppendChild(occid);
                     XmlElement occnamenode = doc.CreateElement("MenuName");
-                    occnamenode.InnerText = Convert.ToString(vMenuType);
+                    occnamenode.InnerText = vMenuType;
                     child.AppendChild(occnamenode);
 
                     // The integer id is quoted in the filter expression, so the DataTable compares
                     // it against MenuId after conversion.
-                    DataRow[] foundAuthors = dtOccMenu.Select("MenuId='" + vMenuId + "'");
-                    if (foundAuthors.Length != 0)
+                    DataRow[] foundRows = dtOccMenu.Select("MenuId='" + vMenuId + "'");
+                    if (foundRows.Length != 0)
                     {
                         XmlElement xelst = doc.CreateElement("SelectedFlag");
                         xelst.InnerText = Convert.ToString(1);
@@ -3452,11 +3450,11 @@ namespace Event
                     occid.InnerText = Convert.ToString(vDrinkId);
                     child.AppendChild(occid);
                     XmlElement occnamenode = doc.CreateElement("DrinkName");
-                    occnamenode.InnerText = Convert.ToString(vDrinkType);
+                    occnamenode.InnerText = vDrinkType;
                     child.AppendChild(occnamenode);
 
-                    DataRow[] foundAuthors = dtOccDrink.Select("DrinkId='" + vDrinkId + "'");
-                    if (foundAuthors.Length != 0)
+                    DataRow[] foundRows = dtOccDrink.Select("DrinkId='" + vDrinkId + "'");
+                    if (foundRows.Length != 0)
                     {
                         XmlElement xelst = doc.CreateElement("SelectedFlag");
                         xelst.InnerText = Convert.ToString(1);
