@@ -240,8 +240,8 @@ namespace Event
                     }
                     // The log keeps the values read before the update (the c-prefixed ones), which
                     // gives a record of what was replaced.
-                    Boolean TBudgetSuccess = ocEM.StoreEventMasterlog(vOccId, cEventVenueId, cEventDate, cEventTime, cEventName, cDiscription, vCreatedBy, CurrentDate, vEventId);
-                    if (!TBudgetSuccess)
+                    Boolean LogSuccess = ocEM.StoreEventMasterlog(vOccId, cEventVenueId, cEventDate, cEventTime, cEventName, cDiscription, vCreatedBy, CurrentDate, vEventId);
+                    if (!LogSuccess)
                     {
                         throw new Exception(ocEM.ErrorLog);
                     }
@@ -332,7 +332,7 @@ namespace Event
                                         }
 
                                         //Sent Notification
-                                        string JsonStr = ocGuest.JsonForSendNotification(vEventId, NotMsg, Convert.ToInt32(cUserId), "UpdateOccasion", vOccId);
+                                        string JsonStr = ocGuest.JsonForSendNotification(vEventId, NotMsg, cUserId, "UpdateOccasion", vOccId);
                                         // A null JSON without ErrorFlag is still passed on to
                                         // SendNotification.
                                         if (JsonStr == null)
@@ -343,10 +343,10 @@ namespace Event
                                             }
                                         }
 
-                                        bool NotSuccess = ocGuest.SendNotification(cUserToken, "Update Occasion", JsonStr);
+                                        bool SendSuccess = ocGuest.SendNotification(cUserToken, "Update Occasion", JsonStr);
                                         // A failed send aborts the whole call only when ErrorFlag
                                         // is set. Otherwise the loop goes on to the next token.
-                                        if (!NotSuccess)
+                                        if (!SendSuccess)
                                         {
                                             if (ocGuest.ErrorFlag)
                                             {
@@ -382,8 +382,7 @@ namespace Event
         /// </summary>
         private string giveJson(object convertme)
         {
-            string outstr = JsonConvert.ExportToString(convertme);
-            return (outstr);
+            return JsonConvert.ExportToString(convertme);
         }
 
         public string StoreEventImage(int vEventId, string vImageName, string IdString, string ImagePart, string vBaseImage, string vImgPath)
@@ -405,18 +404,18 @@ namespace Event
                 // chunks. Any other shape fails here and reaches the catch, which also drops the
                 // chunks already stored under IdString.
                 string[] SplitImgPart = ImagePart.Split('_');
-                int Part1 = Convert.ToInt32(SplitImgPart[0]);
-                int Part2 = Convert.ToInt32(SplitImgPart[1]);
+                int CurrentPart = Convert.ToInt32(SplitImgPart[0]);
+                int TotalParts = Convert.ToInt32(SplitImgPart[1]);
 
 
                 // A total of 1 means the whole image came in a single request, so nothing has to
                 // be read back from the temporary store.
-                if (Part2 == 1)
+                if (TotalParts == 1)
                 {
 
                     // With one chunk, current and total are both 1, so this branch writes the file
                     // straight from vBaseImage.
-                    if (Part1 == Part2)
+                    if (CurrentPart == TotalParts)
                     {
                         if (vImageName != "")
                         {
@@ -474,26 +473,26 @@ namespace Event
                         throw new Exception(ocEM.ErrorLog);
                     }
 
-                    string GetImgWrt = string.Empty;
+                    string StoredChunks = string.Empty;
 
                     foreach (DataRow dr in TampData.Rows)
                     {
                         // The chunks are joined as text before decoding, because a Base64 string
                         // can only be decoded whole. For example, parts "QUJD" and "REVG" are
                         // decoded together as "QUJDREVG".
-                        GetImgWrt += Convert.ToString(dr["ImgData"]);
+                        StoredChunks += Convert.ToString(dr["ImgData"]);
                     }
 
 
                     // Only the last chunk (current equal to total) triggers the decode and save.
                     // Every earlier chunk is only appended to the temporary store.
-                    if (Part1 == Part2)
+                    if (CurrentPart == TotalParts)
                     {
                         if (vImageName != "")
                         {
                             // The current request's chunk is not in the store yet, so it is
                             // appended last to complete the string.
-                            string cBaseImg = GetImgWrt + vBaseImage;
+                            string cBaseImg = StoredChunks + vBaseImage;
 
                             string path1 = vImgPath + "//" + vEventId + "//" + ImageFileName(vImageName);
                             using (Image img = Base64ToImage(cBaseImg))
@@ -1173,7 +1172,7 @@ namespace Event
                 {
                     for (int i = 0; i <= AllDressCode.Length - 1; i++)
                     {
-                        string[] AllIds = Convert.ToString(AllDressCode[i]).Split('_');
+                        string[] AllIds = AllDressCode[i].Split('_');
                         // A pair missing its "_userId" part throws here, and earlier pairs stay
                         // stored.
                         int DressCodeId = Convert.ToInt32(AllIds[0]);

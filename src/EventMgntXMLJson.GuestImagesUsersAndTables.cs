@@ -137,18 +137,18 @@ namespace Event
                 // and a non-number makes Convert.ToInt32 throw. Either way the catch clears the
                 // stored pieces.
                 String[] Img = ImagePart.Split('_');
-                int Img1 = Convert.ToInt32(Img[0]);
-                int Img2 = Convert.ToInt32(Img[1]);
+                int CurrentPart = Convert.ToInt32(Img[0]);
+                int TotalParts = Convert.ToInt32(Img[1]);
 
                 
 
                 // A total of 1 means the whole picture came in one request, so the stored pieces
                 // are never read on this path.
-                if (Img2 == 1)
+                if (TotalParts == 1)
                 {
                     // With a total of 1, a part number other than 1 is still kept as a stored
                     // piece rather than saved.
-                    if (Img1 == Img2)
+                    if (CurrentPart == TotalParts)
                     {
                         // An empty name on the last piece saves nothing and leaves the stored
                         // pieces in place, yet the reply still reports Success "1".
@@ -218,7 +218,7 @@ namespace Event
 
                     // Only the last piece, where part equals total, builds and saves the image.
                     // Every earlier piece is just appended to the stored pieces.
-                    if (Img1 == Img2)
+                    if (CurrentPart == TotalParts)
                     {
                         if (vImageName != "")
                         {
@@ -324,7 +324,7 @@ namespace Event
                         String URL = ocComm.GetURL() + "WeddingImage//" + vWeddingId;
                         ImageURL = URL + "//" + ImageName;
                     }
-                    item.Add("ImageURL", Convert.ToString(ImageURL));
+                    item.Add("ImageURL", ImageURL);
 
                     Items.Add(item);
                 }
@@ -358,14 +358,14 @@ namespace Event
                 // Same "part_total" format and piece handling as StoreGuestImage. Here the saved
                 // name is recorded through StoreWeddingImg.
                 String[] Img = ImagePart.Split('_');
-                int Img1 = Convert.ToInt32(Img[0]);
-                int Img2 = Convert.ToInt32(Img[1]);
+                int CurrentPart = Convert.ToInt32(Img[0]);
+                int TotalParts = Convert.ToInt32(Img[1]);
 
 
 
-                if (Img2 == 1)
+                if (TotalParts == 1)
                 {
-                    if (Img1 == Img2)
+                    if (CurrentPart == TotalParts)
                     {
                         if (vImageName != "")
                         {
@@ -418,7 +418,7 @@ namespace Event
 
 
 
-                    if (Img1 == Img2)
+                    if (CurrentPart == TotalParts)
                     {
                         if (vImageName != "")
                         {
@@ -520,7 +520,7 @@ namespace Event
                         String URL = ocComm.GetURL() + "GuestImage//" + GuestId;
                         ImageURL = URL + "//" + ImageName;
                     }
-                    item.Add("ImageURL", Convert.ToString(ImageURL));
+                    item.Add("ImageURL", ImageURL);
 
                     Items.Add(item);
                 }
@@ -574,7 +574,7 @@ namespace Event
                         String URL = ocComm.GetURL() + "GuestImage//" + GuestId;
                         ImageURL = URL + "//" + ImageName;
                     }
-                    item.Add("ImageURL", Convert.ToString(ImageURL));
+                    item.Add("ImageURL", ImageURL);
 
                     Items.Add(item);
                 }
@@ -883,15 +883,15 @@ namespace Event
                         vLastChairNo++;
                     }
 
-                    int tbCount = 1;
-                    while (tbCount <= NewChairCount)
+                    int chairCount = 1;
+                    while (chairCount <= NewChairCount)
                     {
                         bln = ocEM.StoreTableChairs(vTableId, 0, vLastChairNo);
                         if (!bln)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
-                        tbCount++;
+                        chairCount++;
                         vLastChairNo++;
                     }
                 }
@@ -927,7 +927,7 @@ namespace Event
                         // listed invalid.
                         int DelCount = vOldNoOfChairs - vNoOfChair;
 
-                        int tbCount = 1;
+                        int chairCount = 1;
                         foreach (DataRow rs in DT2.Rows)
                         {
                             int vChairId = Convert.ToInt32(rs["ChairId"]);
@@ -941,11 +941,11 @@ namespace Event
                             // The count is checked after each chair is made invalid. If the list
                             // holds fewer chairs than DelCount, the loop stops at the end of the
                             // list.
-                            if (tbCount == DelCount)
+                            if (chairCount == DelCount)
                             {
                                 break;
                             }
-                            tbCount++;
+                            chairCount++;
                         }
 
                         // End For Delete Chairs //
@@ -1002,15 +1002,15 @@ namespace Event
                         vLastChairNo++;
                     }
 
-                    int tbCount = 1;
-                    while (tbCount <= NewChairCount)
+                    int chairCount = 1;
+                    while (chairCount <= NewChairCount)
                     {
                         bln = ocEM.StoreTableChairs(vTableId, 0, vLastChairNo);
                         if (!bln)
                         {
                             throw new Exception(ocEM.ErrorLog);
                         }
-                        tbCount++;
+                        chairCount++;
                         vLastChairNo++;
                     }
 
@@ -1042,7 +1042,7 @@ namespace Event
 
                         int DelCount = vOldNoOfChairs - vNoOfChair;
 
-                        int tbCount = 1;
+                        int chairCount = 1;
                         foreach (DataRow rs in DT2.Rows)
                         {
                             int vChairId = Convert.ToInt32(rs["ChairId"]);
@@ -1053,11 +1053,11 @@ namespace Event
                                 throw new Exception(ocEM.ErrorLog);
                             }
 
-                            if (tbCount == DelCount)
+                            if (chairCount == DelCount)
                             {
                                 break;
                             }
-                            tbCount++;
+                            chairCount++;
                         }
 
                         // End For Delete Chairs //
@@ -1123,7 +1123,7 @@ namespace Event
                 // or less and no chair is made invalid.
                 int vDelCount = vOldNoOfChairs - vNoOfChair;
 
-                int tbCount = 0;
+                int chairCount = 0;
                 
                 // Delete Unassigned Chairs
 
@@ -1136,11 +1136,11 @@ namespace Event
                 // start delete Chair which are not assigned
                 foreach (DataRow rs in DT1.Rows)
                 {
-                    if (tbCount >= vDelCount)
+                    if (chairCount >= vDelCount)
                     {
                         break;
                     }
-                    tbCount++;
+                    chairCount++;
                     int vChairId = Convert.ToInt32(rs["ChairId"]);
 
                     bln = ocEM.UpdateChairInvalid(vChairId);
@@ -1152,7 +1152,7 @@ namespace Event
                 // End delete Chair which are not assigned
 
 
-                if (tbCount < vDelCount)
+                if (chairCount < vDelCount)
                 {
                     // Then delete chairs from the full chair list
                     DataTable DT2 = ocEM.GetChairList(vTableId);
@@ -1163,11 +1163,11 @@ namespace Event
 
                     foreach (DataRow rs in DT2.Rows)
                     {
-                        if (tbCount >= vDelCount)
+                        if (chairCount >= vDelCount)
                         {
                             break;
                         }
-                        tbCount++;
+                        chairCount++;
                         int vChairId = Convert.ToInt32(rs["ChairId"]);
 
                         bln = ocEM.UpdateChairInvalid(vChairId);

@@ -82,14 +82,14 @@ namespace Event
                     // is not part of each entry.
                     row.Add("EventId", Convert.ToString(OccId));
                     row.Add("VenueId", Convert.ToString(VenueId));
-                    row.Add("VenueName", Convert.ToString(VenueName));
-                    row.Add("EventName", Convert.ToString(OccName));
+                    row.Add("VenueName", VenueName);
+                    row.Add("EventName", OccName);
                     // Dates go out as day-month-year and times as 24-hour "HH:mm", so clients must
                     // parse these exact formats.
-                    row.Add("EventDate", Convert.ToDateTime(OccDate).ToString("dd-MM-yyyy"));
-                    row.Add("EventTime", Convert.ToDateTime(OccTime).ToString("HH:mm"));
-                    row.Add("Discription", Convert.ToString(Discription));
-                    row.Add("ImageURL", Convert.ToString(ImageURL));
+                    row.Add("EventDate", OccDate.ToString("dd-MM-yyyy"));
+                    row.Add("EventTime", OccTime.ToString("HH:mm"));
+                    row.Add("Discription", Discription);
+                    row.Add("ImageURL", ImageURL);
 
                     // TableStatus is "1" when any table row exists for this occasion in this
                     // event, and "0" otherwise. It does not depend on the guest.

@@ -136,7 +136,7 @@ namespace Event
 
                     var osubject = new Dictionary<string, string>();
                     osubject.Add("VenueId", Convert.ToString(VenueId));
-                    osubject.Add("VenueName", Convert.ToString(VenueName));
+                    osubject.Add("VenueName", VenueName);
                     osubjsonValue.Add(osubject);
                 }
                 var ojsonobj = new Dictionary<string, object>();
@@ -260,8 +260,7 @@ namespace Event
         }
 
         /// <summary>
-        /// Returns table types as JSON under "TableType". The local variables reuse venue names,
-        /// but they hold table-type values.
+        /// Returns table types as JSON under "TableType".
         /// </summary>
         public string TableTypeJson()
         {
@@ -277,12 +276,12 @@ namespace Event
                 List<Dictionary<string, string>> osubjsonValue = new List<Dictionary<string, string>>();
                 foreach (DataRow odr in odt.Rows)
                 {
-                    int VenueId = Convert.ToInt32(odr["TableTypeId"]);
-                    string VenueName = Convert.ToString(odr["TableTypeName"]);
+                    int TableTypeId = Convert.ToInt32(odr["TableTypeId"]);
+                    string TableTypeName = Convert.ToString(odr["TableTypeName"]);
 
                     var osubject = new Dictionary<string, string>();
-                    osubject.Add("TableTypeId", Convert.ToString(VenueId));
-                    osubject.Add("TableTypeName", Convert.ToString(VenueName));
+                    osubject.Add("TableTypeId", Convert.ToString(TableTypeId));
+                    osubject.Add("TableTypeName", TableTypeName);
                     osubjsonValue.Add(osubject);
                 }
                 var ojsonobj = new Dictionary<string, object>();
@@ -671,14 +670,14 @@ namespace Event
                     var osubject = new Dictionary<string, string>();
                     osubject.Add("EventId", Convert.ToString(OccId));
                     osubject.Add("VenueId", Convert.ToString(VenueId));
-                    osubject.Add("VenueName", Convert.ToString(VenueName));
-                    osubject.Add("EventName", Convert.ToString(OccName));
+                    osubject.Add("VenueName", VenueName);
+                    osubject.Add("EventName", OccName);
                     // Dates are sent as dd-MM-yyyy and times as 24-hour HH:mm. An undated
                     // occurrence shows as 01-01-1900.
-                    osubject.Add("EventDate", Convert.ToDateTime(OccDate).ToString("dd-MM-yyyy"));
-                    osubject.Add("EventTime", Convert.ToDateTime(OccTime).ToString("HH:mm"));
-                    osubject.Add("Discription", Convert.ToString(Discription));
-                    osubject.Add("ImageURL", Convert.ToString(fileimageUrl));
+                    osubject.Add("EventDate", OccDate.ToString("dd-MM-yyyy"));
+                    osubject.Add("EventTime", OccTime.ToString("HH:mm"));
+                    osubject.Add("Discription", Discription);
+                    osubject.Add("ImageURL", fileimageUrl);
 
                     // TableStatus is "1" when the occurrence has at least one table row and "0"
                     // otherwise.
@@ -772,20 +771,20 @@ namespace Event
                         var osubject = new Dictionary<string, string>();
                         osubject.Add("EventId", Convert.ToString(EventId));
                         osubject.Add("VenueId", Convert.ToString(VenueId));
-                        osubject.Add("VenueName", Convert.ToString(VenueName));
-                        osubject.Add("EventName", Convert.ToString(EventName));
-                        osubject.Add("EventDate",Convert.ToDateTime(EventDate).ToString("dd-MM-yyyy"));
-                        osubject.Add("EventTime", Convert.ToDateTime(EventTime).ToString("HH:mm"));
-                        osubject.Add("Discription", Convert.ToString(Discription));
+                        osubject.Add("VenueName", VenueName);
+                        osubject.Add("EventName", EventName);
+                        osubject.Add("EventDate",EventDate.ToString("dd-MM-yyyy"));
+                        osubject.Add("EventTime", EventTime.ToString("HH:mm"));
+                        osubject.Add("Discription", Discription);
                         osubject.Add("TableTypeId", Convert.ToString(TableTypeId));
-                        osubject.Add("TableType", Convert.ToString(TableType));
+                        osubject.Add("TableType", TableType);
                         osubject.Add("NoOfTable", Convert.ToString(NoOfTable));
                         osubject.Add("ChairTable", Convert.ToString(ChairTable));
                         osubject.Add("AttendCount", Convert.ToString(AttendCount));
                         osubject.Add("NotAttendCount", Convert.ToString(NotAttendCount));
                         osubject.Add("WaitingCount", Convert.ToString(WaitingCount));
-                        osubject.Add("ImageURL", Convert.ToString(fileimageUrl));
-                        osubject.Add("VenueAddress", Convert.ToString(VenueAddress));
+                        osubject.Add("ImageURL", fileimageUrl);
+                        osubject.Add("VenueAddress", VenueAddress);
 
 
 
@@ -801,7 +800,7 @@ namespace Event
 
                     var osubject1 = new Dictionary<string, string>();
                     osubject1.Add("VenueId", Convert.ToString(VenueId));
-                    osubject1.Add("VenueName", Convert.ToString(VenueName));
+                    osubject1.Add("VenueName", VenueName);
                     objvenue.Add(osubject1);
                 }
 
@@ -813,7 +812,7 @@ namespace Event
 
                     var osubject3 = new Dictionary<string, string>();
                     osubject3.Add("TableTypeId", Convert.ToString(TableTypeId));
-                    osubject3.Add("TableTypeName", Convert.ToString(TableTypeName));
+                    osubject3.Add("TableTypeName", TableTypeName);
                     osubjsonValue3.Add(osubject3);
                 }
 
