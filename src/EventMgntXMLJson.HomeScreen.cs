@@ -157,27 +157,27 @@ namespace Event
                     childNode.AppendChild(node42);
 
                     XmlElement node43 = xmlDoc.CreateElement("VenueName");
-                    node43.InnerText = Convert.ToString(vVenueName);
+                    node43.InnerText = vVenueName;
                     childNode.AppendChild(node43);
 
                     XmlElement node44 = xmlDoc.CreateElement("EventName");
-                    node44.InnerText = Convert.ToString(vOccName);
+                    node44.InnerText = vOccName;
                     childNode.AppendChild(node44);
 
                     XmlElement node45 = xmlDoc.CreateElement("EventDate");
-                    node45.InnerText = Convert.ToDateTime(vOccDate).ToString("MMM dd yyyy");
+                    node45.InnerText = vOccDate.ToString("MMM dd yyyy");
                     childNode.AppendChild(node45);
 
                     XmlElement node46 = xmlDoc.CreateElement("EventTime");
-                    node46.InnerText = Convert.ToDateTime(vOccTime).ToString("HH:mm");
+                    node46.InnerText = vOccTime.ToString("HH:mm");
                     childNode.AppendChild(node46);
 
                     XmlElement node47 = xmlDoc.CreateElement("Discription");
-                    node47.InnerText = Convert.ToString(vOccDescd);
+                    node47.InnerText = vOccDescd;
                     childNode.AppendChild(node47);
 
                     XmlElement node48 = xmlDoc.CreateElement("ImageURL");
-                    node48.InnerText = Convert.ToString(vImgPath);
+                    node48.InnerText = vImgPath;
                     childNode.AppendChild(node48);
 
                     // TableStatus is 1 as soon as CheckEventTable returns any row for this
@@ -696,8 +696,8 @@ namespace Event
                             vItemPersent = Math.Round((vItemAmt * 100) / vTotWeddBudAmt, 2);
                         }
                         // Both the share and the amount are sent as strings with two decimals.
-                        row.Add("ItemPersen", Convert.ToString(vItemPersent.ToString("0.00")));
-                        row.Add("ItemAmt", Convert.ToString(vItemAmt.ToString("0.00")));
+                        row.Add("ItemPersen", vItemPersent.ToString("0.00"));
+                        row.Add("ItemAmt", vItemAmt.ToString("0.00"));
                         rows.Add(row);
                     }
                 }
@@ -754,17 +754,17 @@ namespace Event
 
                 // The status string is read as "date,status". The part before the first comma
                 // becomes OccDate and the part after it becomes Status. A string with no comma
-                // makes xx[1] throw, so the call lands in the catch and returns the failure JSON.
-                string[] xx = strOcc.Split(',');
-                string xx0 = Convert.ToString(xx[0]);
-                strOcc = Convert.ToString(xx[1]);
+                // makes parts[1] throw, so the call lands in the catch and returns the failure JSON.
+                string[] parts = strOcc.Split(',');
+                string occDate = parts[0];
+                strOcc = parts[1];
 
                 Dictionary<string, object> mainRow = new Dictionary<string, object>();
                 // The first bride or groom row fills the User fields and the second fills the
                 // Partner fields, in the order GetEventBrideGroom returns them.
                 mainRow.Add("Success", "1");
                 mainRow.Add("Status", strOcc);
-                mainRow.Add("OccDate", xx0);
+                mainRow.Add("OccDate", occDate);
                 mainRow.Add("UserId", Convert.ToString(vUserId[0]));
                 mainRow.Add("UserName", Convert.ToString(vUserName[0]));
                 mainRow.Add("UserType", Convert.ToString(vUserType[0]));

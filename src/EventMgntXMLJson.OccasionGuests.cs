@@ -86,8 +86,8 @@ namespace Event
                             // Every value is sent as a string, ids and counts included. Callers
                             // get "12", not 12.
                             drWA.Add("UserId", Convert.ToString(userid));
-                            drWA.Add("UserName", Convert.ToString(firstname) + " " + Convert.ToString(lastname));
-                            drWA.Add("AdultStatus", Convert.ToString(adultstatus));
+                            drWA.Add("UserName", firstname + " " + lastname);
+                            drWA.Add("AdultStatus", adultstatus);
                             drWA.Add("GenderId", Convert.ToString(genderid));
 
                             // A count of zero can mean either no companions or a failed lookup.
@@ -188,7 +188,7 @@ namespace Event
                                     tablename = Convert.ToString(dr2["TableName"]);
                                 }
                                 drWA.Add("TableId", Convert.ToString(tableid));
-                                drWA.Add("TableName", Convert.ToString(tablename));
+                                drWA.Add("TableName", tablename);
                             }//If Table User count>0
                             ListWA.Add(drWA);
                         }//GuestStatus==0
@@ -200,8 +200,8 @@ namespace Event
                             AtdCount++;
                             drATD = new Dictionary<string, object>();
                             drATD.Add("UserId", Convert.ToString(userid));
-                            drATD.Add("UserName", Convert.ToString(firstname) + " " + Convert.ToString(lastname));
-                            drATD.Add("AdultStatus", Convert.ToString(adultstatus));
+                            drATD.Add("UserName", firstname + " " + lastname);
+                            drATD.Add("AdultStatus", adultstatus);
                             drATD.Add("GenderId", Convert.ToString(genderid));
                             int Compcount = ocEM.GetParentCompCount(userid, vEventId);
                             if (Compcount == 0)
@@ -283,7 +283,7 @@ namespace Event
                                     tablename = Convert.ToString(dr2["TableName"]);
                                 }
                                 drATD.Add("TableId", Convert.ToString(tableid));
-                                drATD.Add("TableName", Convert.ToString(tablename));
+                                drATD.Add("TableName", tablename);
 
                             }
                             ListATD.Add(drATD);
@@ -295,8 +295,8 @@ namespace Event
                             NTACount++;
                             drNTA = new Dictionary<string, object>();
                             drNTA.Add("UserId", Convert.ToString(userid));
-                            drNTA.Add("UserName", Convert.ToString(firstname) + " " + Convert.ToString(lastname));
-                            drNTA.Add("AdultStatus", Convert.ToString(adultstatus));
+                            drNTA.Add("UserName", firstname + " " + lastname);
+                            drNTA.Add("AdultStatus", adultstatus);
                             drNTA.Add("GenderId", Convert.ToString(genderid));
                             int Compcount = ocEM.GetParentCompCount(userid, vEventId);
                             if (Compcount == 0)
@@ -378,7 +378,7 @@ namespace Event
                                     tablename = Convert.ToString(dr2["TableName"]);
                                 }
                                 drNTA.Add("TableId", Convert.ToString(tableid));
-                                drNTA.Add("TableName", Convert.ToString(tablename));
+                                drNTA.Add("TableName", tablename);
 
                             }
                             ListNTA.Add(drNTA);
@@ -409,18 +409,18 @@ namespace Event
                     // Select takes a DataView filter expression. The integer id is put in quotes
                     // and compared as text against the UserId column. Any matching row at all
                     // counts as invited.
-                    DataRow[] foudrow = GuesDetails.Select("UserId='" + userid + "'");
+                    DataRow[] foundrows = GuesDetails.Select("UserId='" + userid + "'");
 
                     // Only event users with no matching guest row are added to the not-invited
                     // group.
-                    if (foudrow.Length == 0)
+                    if (foundrows.Length == 0)
                     {
                         // The count goes up in step with the list add below.
                         NTICount++;
                         drNTI = new Dictionary<string, object>();
                         drNTI.Add("UserId", Convert.ToString(userid));
-                        drNTI.Add("UserName", Convert.ToString(firstname) + " " + Convert.ToString(lastname));
-                        drNTI.Add("AdultStatus", Convert.ToString(adultstatus));
+                        drNTI.Add("UserName", firstname + " " + lastname);
+                        drNTI.Add("AdultStatus", adultstatus);
                         drNTI.Add("GenderId", Convert.ToString(genderid));
 
                         // As above, a count of zero is treated as an error only when ErrorFlag is
@@ -508,7 +508,7 @@ namespace Event
                                 tablename = Convert.ToString(dr2["TableName"]);
                             }
                             drNTI.Add("TableId", Convert.ToString(tableid));
-                            drNTI.Add("TableName", Convert.ToString(tablename));
+                            drNTI.Add("TableName", tablename);
                         }
 
                         ListNTI.Add(drNTI);

@@ -89,27 +89,27 @@ namespace Event
                     xmlEventOccDetails.AppendChild(xVenueId);
 
                     XmlElement xVenueName = cXMLDoc.CreateElement("VenueName");
-                    xVenueName.InnerText = Convert.ToString(VenueName);
+                    xVenueName.InnerText = VenueName;
                     xmlEventOccDetails.AppendChild(xVenueName);
 
                     XmlElement xEventName = cXMLDoc.CreateElement("EventName");
-                    xEventName.InnerText = Convert.ToString(EventName);
+                    xEventName.InnerText = EventName;
                     xmlEventOccDetails.AppendChild(xEventName);
 
                     XmlElement xEventDate = cXMLDoc.CreateElement("EventDate");
-                    xEventDate.InnerText = Convert.ToDateTime(EventDate).ToString("dd MMM yyyy");
+                    xEventDate.InnerText = EventDate.ToString("dd MMM yyyy");
                     xmlEventOccDetails.AppendChild(xEventDate);
 
                     XmlElement xEventTime = cXMLDoc.CreateElement("EventTime");
-                    xEventTime.InnerText = Convert.ToDateTime(EventTime).ToString("HH:mm");
+                    xEventTime.InnerText = EventTime.ToString("HH:mm");
                     xmlEventOccDetails.AppendChild(xEventTime);
 
                     XmlElement xDiscription = cXMLDoc.CreateElement("Discription");
-                    xDiscription.InnerText = Convert.ToString(Discription);
+                    xDiscription.InnerText = Discription;
                     xmlEventOccDetails.AppendChild(xDiscription);
 
                     XmlElement xEventImage = cXMLDoc.CreateElement("ImageURL");
-                    xEventImage.InnerText = Convert.ToString(OccImagePath);
+                    xEventImage.InnerText = OccImagePath;
                     xmlEventOccDetails.AppendChild(xEventImage);
 
                     // TableStatus is "1" when CheckEventTable finds any row for this occasion and
@@ -478,7 +478,7 @@ namespace Event
                             xmlUserDetails.AppendChild(xERUserId);
 
                             XmlElement xERUserName = cXMLDoc.CreateElement("UserName");
-                            xERUserName.InnerText = Convert.ToString(FirstName) + " " + Convert.ToString(LastName);
+                            xERUserName.InnerText = FirstName + " " + LastName;
                             xmlUserDetails.AppendChild(xERUserName);
 
                             XmlElement xAdultStatus = cXMLDoc.CreateElement("AdultStatus");
@@ -596,13 +596,13 @@ namespace Event
                                 xOccId.InnerText = Convert.ToString(dRow["OccId"]);
                                 xGuestDrink.AppendChild(xOccId);
 
-                                XmlElement xMenuId = cXMLDoc.CreateElement("DrinkId");
-                                xMenuId.InnerText = Convert.ToString(dRow["DrinkId"]);
-                                xGuestDrink.AppendChild(xMenuId);
+                                XmlElement xDrinkId = cXMLDoc.CreateElement("DrinkId");
+                                xDrinkId.InnerText = Convert.ToString(dRow["DrinkId"]);
+                                xGuestDrink.AppendChild(xDrinkId);
 
-                                XmlElement xMenu1 = cXMLDoc.CreateElement("DrinkType");
-                                xMenu1.InnerText = Convert.ToString(dRow["DrinkType"]);
-                                xGuestDrink.AppendChild(xMenu1);
+                                XmlElement xDrinkType = cXMLDoc.CreateElement("DrinkType");
+                                xDrinkType.InnerText = Convert.ToString(dRow["DrinkType"]);
+                                xGuestDrink.AppendChild(xDrinkType);
                             }
                         }
                     }
@@ -635,7 +635,7 @@ namespace Event
                             xmlUserDetails.AppendChild(xERUserId);
 
                             XmlElement xERUserName = cXMLDoc.CreateElement("UserName");
-                            xERUserName.InnerText = Convert.ToString(FirstName) + " " + Convert.ToString(LastName);
+                            xERUserName.InnerText = FirstName + " " + LastName;
                             xmlUserDetails.AppendChild(xERUserName);
 
                             XmlElement xAdultStatus = cXMLDoc.CreateElement("AdultStatus");
@@ -742,13 +742,13 @@ namespace Event
                                 xOccId.InnerText = Convert.ToString(dRow["OccId"]);
                                 xGuestDrink.AppendChild(xOccId);
 
-                                XmlElement xMenuId = cXMLDoc.CreateElement("DrinkId");
-                                xMenuId.InnerText = Convert.ToString(dRow["DrinkId"]);
-                                xGuestDrink.AppendChild(xMenuId);
+                                XmlElement xDrinkId = cXMLDoc.CreateElement("DrinkId");
+                                xDrinkId.InnerText = Convert.ToString(dRow["DrinkId"]);
+                                xGuestDrink.AppendChild(xDrinkId);
 
-                                XmlElement xMenu1 = cXMLDoc.CreateElement("DrinkType");
-                                xMenu1.InnerText = Convert.ToString(dRow["DrinkType"]);
-                                xGuestDrink.AppendChild(xMenu1);
+                                XmlElement xDrinkType = cXMLDoc.CreateElement("DrinkType");
+                                xDrinkType.InnerText = Convert.ToString(dRow["DrinkType"]);
+                                xGuestDrink.AppendChild(xDrinkType);
                             }
 
                         }
@@ -800,10 +800,10 @@ namespace Event
                 // exception.
                 cErrorFlag = true;
                 cErrorLog = "StoreEventMaster :" + e.Message;
-                Dictionary<string, string> result3 = new Dictionary<string, string>();
-                result3.Add("Success", "0");
-                result3.Add("data", cErrorLog);
-                return giveJson(result3);
+                Dictionary<string, string> result = new Dictionary<string, string>();
+                result.Add("Success", "0");
+                result.Add("data", cErrorLog);
+                return giveJson(result);
             }
         }
     }

@@ -91,44 +91,44 @@ namespace Event
                     OccNode.AppendChild(VenueIdNode);
 
                     XmlElement VenueNameNode = xmlDoc.CreateElement("VenueName");
-                    VenueNameNode.InnerText = Convert.ToString(VenueName);
+                    VenueNameNode.InnerText = VenueName;
                     OccNode.AppendChild(VenueNameNode);
 
                     XmlElement EventNameNode = xmlDoc.CreateElement("EventName");
-                    EventNameNode.InnerText = Convert.ToString(EventName);
+                    EventNameNode.InnerText = EventName;
                     OccNode.AppendChild(EventNameNode);
 
                     // The date is written as dd-MM-yyyy and the time as HH:mm (24-hour). For
                     // example, 5 March 2024 at 18:30 gives 05-03-2024 and 18:30.
                     XmlElement EventDateNode = xmlDoc.CreateElement("EventDate");
-                    EventDateNode.InnerText = Convert.ToDateTime(EventDate).ToString("dd-MM-yyyy");
+                    EventDateNode.InnerText = EventDate.ToString("dd-MM-yyyy");
                     OccNode.AppendChild(EventDateNode);
 
                     XmlElement EventTimeNode = xmlDoc.CreateElement("EventTime");
-                    EventTimeNode.InnerText = Convert.ToDateTime(EventTime).ToString("HH:mm");
+                    EventTimeNode.InnerText = EventTime.ToString("HH:mm");
                     OccNode.AppendChild(EventTimeNode);
 
                     // The element name keeps the column's spelling, Discription, so readers of the
                     // file must use the same name.
                     XmlElement DescriptionNode = xmlDoc.CreateElement("Discription");
-                    DescriptionNode.InnerText = Convert.ToString(description);
+                    DescriptionNode.InnerText = description;
                     OccNode.AppendChild(DescriptionNode);
 
                     XmlElement EventImgNode = xmlDoc.CreateElement("ImageURL");
-                    EventImgNode.InnerText = Convert.ToString(EventURL);
+                    EventImgNode.InnerText = EventURL;
                     OccNode.AppendChild(EventImgNode);
                     
                     if(EPDt.Rows.Count > 0 )
                     {
-                        XmlElement PackageNode = xmlDoc.CreateElement("TableStatus");
-                        PackageNode.InnerText = "1";
-                        OccNode.AppendChild(PackageNode);
+                        XmlElement TableStatusNode = xmlDoc.CreateElement("TableStatus");
+                        TableStatusNode.InnerText = "1";
+                        OccNode.AppendChild(TableStatusNode);
                     }
                     else
                     {
-                        XmlElement PackageNode = xmlDoc.CreateElement("TableStatus");
-                        PackageNode.InnerText = "0";
-                        OccNode.AppendChild(PackageNode);
+                        XmlElement TableStatusNode = xmlDoc.CreateElement("TableStatus");
+                        TableStatusNode.InnerText = "0";
+                        OccNode.AppendChild(TableStatusNode);
                     }
 
                     #region EventAttend
@@ -451,16 +451,16 @@ namespace Event
                 // Room for two users: the first row fills the User fields and the second fills the
                 // Partner fields. With one row, the Partner fields stay at their defaults: 0 for
                 // the ids and types, and null for the name, which Convert.ToString turns into "".
-                int[] ClubId = new int[2];
-                string[] ClubName = new string[2];
-                int[] ClubType = new int[2];
+                int[] CoupleId = new int[2];
+                string[] CoupleName = new string[2];
+                int[] CoupleType = new int[2];
                 int Count = 0;
 
                 foreach (DataRow row in dtEvent.Rows)
                 {
-                    ClubId[Count] = Convert.ToInt32(row["UserId"]);
-                    ClubName[Count] = Convert.ToString(row["FirstName"]);
-                    ClubType[Count] = Convert.ToInt32(row["UserType"]);
+                    CoupleId[Count] = Convert.ToInt32(row["UserId"]);
+                    CoupleName[Count] = Convert.ToString(row["FirstName"]);
+                    CoupleType[Count] = Convert.ToInt32(row["UserType"]);
                     Count++;
                 }
 
@@ -481,7 +481,7 @@ namespace Event
                 // today, and 3 when a countdown was found.
                 int DaysToGo = 0;
                 int Flag = 0;
-                string sMonthYear = string.Empty;
+                string sMonthName = string.Empty;
 
                 if (WDate.ToString("yyyy-MM-dd") == "1900-01-01")
                 {
@@ -524,7 +524,7 @@ namespace Event
                     {
                         Flag = 2;
                         DaysToGo = 0;
-                        sMonthYear = string.Empty;
+                        sMonthName = string.Empty;
                     }
                     else
                     {
@@ -537,9 +537,8 @@ namespace Event
                             DaysToGo = 0;
                         }
                         // Only the full month name is kept, for example "June", in the current
-                        // culture. The field name MonthName matches this, although the variable is
-                        // called sMonthYear.
-                        sMonthYear = OccDate.ToString("MMMM");
+                        // culture.
+                        sMonthName = OccDate.ToString("MMMM");
                         Flag = 3;
                     }
 
@@ -551,19 +550,19 @@ namespace Event
                 Dictionary<string, Object> ocRow;
                 ocRow = new Dictionary<string, Object>()
                  {
-                    {"UserId", Convert.ToString(ClubId[0])},
-                    {"UserName", Convert.ToString(ClubName[0])},
-                    {"UserType", Convert.ToString(ClubType[0])},
+                    {"UserId", Convert.ToString(CoupleId[0])},
+                    {"UserName", Convert.ToString(CoupleName[0])},
+                    {"UserType", Convert.ToString(CoupleType[0])},
                     
-                    {"PartnerId", Convert.ToString(ClubId[1])},
-                    {"PartnerName", Convert.ToString(ClubName[1])},
-                    {"PartnerType", Convert.ToString(ClubType[1])},
+                    {"PartnerId", Convert.ToString(CoupleId[1])},
+                    {"PartnerName", Convert.ToString(CoupleName[1])},
+                    {"PartnerType", Convert.ToString(CoupleType[1])},
                     
                     {"WeddingDate", (OccDate.ToString("yyyy-MM-dd") == "1900-01-01") ? "" : OccDate.ToString("dd-MM-yyyy")},
                     {"Flag", Convert.ToString(Flag)},
                     
                     {"DaysToGO", Convert.ToString(DaysToGo)},
-                    {"MonthName",sMonthYear}
+                    {"MonthName",sMonthName}
                     
                  };
 
@@ -792,19 +791,19 @@ namespace Event
                     OccNode.AppendChild(EventIdNode);
 
                     XmlElement EventNameNode = xmlDoc.CreateElement("EventName");
-                    EventNameNode.InnerText = Convert.ToString(EventName);
+                    EventNameNode.InnerText = EventName;
                     OccNode.AppendChild(EventNameNode);
 
                     XmlElement EventDateNode = xmlDoc.CreateElement("EventDate");
-                    EventDateNode.InnerText = Convert.ToDateTime(EventDate).ToString("dd-MM-yyyy");
+                    EventDateNode.InnerText = EventDate.ToString("dd-MM-yyyy");
                     OccNode.AppendChild(EventDateNode);
 
                     XmlElement EventTimeNode = xmlDoc.CreateElement("EventTime");
-                    EventTimeNode.InnerText = Convert.ToDateTime(EventTime).ToString("HH:mm");
+                    EventTimeNode.InnerText = EventTime.ToString("HH:mm");
                     OccNode.AppendChild(EventTimeNode);
 
                     XmlElement EventImgNode = xmlDoc.CreateElement("ImageURL");
-                    EventImgNode.InnerText = Convert.ToString(EventURL);
+                    EventImgNode.InnerText = EventURL;
                     OccNode.AppendChild(EventImgNode);
 
                     #endregion
@@ -895,19 +894,19 @@ namespace Event
                         // they are.
                         if (VenueName != " ")
                         {
-                            VenueNameNode.InnerText = Convert.ToString(VenueName);
+                            VenueNameNode.InnerText = VenueName;
                         }
                         OccNode.AppendChild(VenueNameNode);
 
                         XmlElement VenueAddrNode = xmlDoc.CreateElement("VenueAddress");
                         if (VenueAddress != " ")
                         {
-                            VenueAddrNode.InnerText = Convert.ToString(VenueAddress);
+                            VenueAddrNode.InnerText = VenueAddress;
                         }
                         OccNode.AppendChild(VenueAddrNode);
 
                         XmlElement EventNameNode = xmlDoc.CreateElement("EventName");
-                        EventNameNode.InnerText = Convert.ToString(EventName);
+                        EventNameNode.InnerText = EventName;
                         OccNode.AppendChild(EventNameNode);
 
                         XmlElement EventDateNode = xmlDoc.CreateElement("EventDate");
@@ -915,7 +914,7 @@ namespace Event
                         // dd/MM/yyyy, while the other files use dd-MM-yyyy.
                         if (EventDate.ToString("yyyy-MM-dd") != "1900-01-01")
                         {
-                            EventDateNode.InnerText = Convert.ToDateTime(EventDate).ToString("dd/MM/yyyy");
+                            EventDateNode.InnerText = EventDate.ToString("dd/MM/yyyy");
                         }
                         OccNode.AppendChild(EventDateNode);
 
@@ -924,18 +923,18 @@ namespace Event
                         // midnight start cannot be shown.
                         if (EventTime.ToString("HH:mm") != "00:00")
                         {
-                            EventTimeNode.InnerText = Convert.ToDateTime(EventTime).ToString("HH:mm");
+                            EventTimeNode.InnerText = EventTime.ToString("HH:mm");
                         }
                         OccNode.AppendChild(EventTimeNode);
 
                         XmlElement DescriptionNode = xmlDoc.CreateElement("Discription");
-                        DescriptionNode.InnerText = Convert.ToString(description);
+                        DescriptionNode.InnerText = description;
                         OccNode.AppendChild(DescriptionNode);
 
                         XmlElement EventImgNode = xmlDoc.CreateElement("ImageURL");
                         if (EventURL != "")
                         {
-                            EventImgNode.InnerText = Convert.ToString(EventURL);
+                            EventImgNode.InnerText = EventURL;
                         }
                         OccNode.AppendChild(EventImgNode);
                         #endregion

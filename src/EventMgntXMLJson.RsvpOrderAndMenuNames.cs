@@ -230,7 +230,7 @@ namespace Event
                     string lImageUrl = string.Empty;
                     if (lEventImage != "")
                     {
-                        string lPath1 = Convert.ToString(ocComm.GetURL()) + "Eventimage//" + OccassionId;
+                        string lPath1 = ocComm.GetURL() + "Eventimage//" + OccassionId;
                         lImageUrl = lPath1 + "//" + lEventImage;
                     }
 
@@ -242,12 +242,12 @@ namespace Event
                     list = new Dictionary<string, object>();
                     list.Add("EventId", Convert.ToString(OccassionId));
                     list.Add("VenueId", Convert.ToString(VenueId));
-                    list.Add("VenueName", Convert.ToString(lVenueName));
-                    list.Add("EventName", Convert.ToString(lOccName));
-                    list.Add("EventDate", Convert.ToDateTime(lOccDate).ToString("dd-MM-yyyy"));
-                    list.Add("EventTime", Convert.ToDateTime(lOccTime).ToString("HH:mm"));
-                    list.Add("Discription", Convert.ToString(lDiscription));
-                    list.Add("ImageURL", Convert.ToString(lImageUrl));
+                    list.Add("VenueName", lVenueName);
+                    list.Add("EventName", lOccName);
+                    list.Add("EventDate", lOccDate.ToString("dd-MM-yyyy"));
+                    list.Add("EventTime", lOccTime.ToString("HH:mm"));
+                    list.Add("Discription", lDiscription);
+                    list.Add("ImageURL", lImageUrl);
                     if (oDTeventtable.Rows.Count > 0)
                     {
                         list.Add("TableStatus", "1");
@@ -631,19 +631,19 @@ namespace Event
                     string lImageUrl = string.Empty;
                     if (lEvetImage != "")
                     {
-                        string lPath1 = Convert.ToString(ocComm.GetURL()) + "Eventimage//" + OccId;
+                        string lPath1 = ocComm.GetURL() + "Eventimage//" + OccId;
                         lImageUrl = lPath1 + "//" + lEvetImage;
                     }
 
-                    list.Add("ImageURL", Convert.ToString(lImageUrl));
+                    list.Add("ImageURL", lImageUrl);
                     Occurance.Add(list);
 
                 }
 
-                var VenueList = new Dictionary<string, object>();
-                VenueList.Add("Occs", Occurance);
+                var OccList = new Dictionary<string, object>();
+                OccList.Add("Occs", Occurance);
 
-                return giveJson(VenueList);
+                return giveJson(OccList);
             }
             catch (Exception ex)
             {
@@ -672,7 +672,7 @@ namespace Event
                 // Updates run one by one; a failure part way keeps the priorities already written.
                 for (int n = 0; n < occIds.Length; n++)
                 {
-                    string lOccIds = Convert.ToString(occIds[n]);
+                    string lOccIds = occIds[n];
                     string[] occId = lOccIds.Split('_');
                     int TempOccId = Convert.ToInt32(occId[0]);
                     int Priority = Convert.ToInt32(occId[1]);
