@@ -19,10 +19,10 @@ namespace Event
             {
                 ClearErrors();
                 string str_mtypeError = " ";
-                bool boo_mtypeError = false;
-                List<Dictionary<string, string>> mtypeError = new List<Dictionary<string, string>>();
+                bool hasMenuError = false;
+                List<Dictionary<string, string>> menuErrors = new List<Dictionary<string, string>>();
 
-                Dictionary<string, string> MtypeError;
+                Dictionary<string, string> errorEntry;
 
                 // vDelMenu must be a JSON array of objects carrying "occid" and "menuid"; a
                 // missing or non-numeric value throws and yields the Success "0" reply.
@@ -33,25 +33,25 @@ namespace Event
                     int vOccId = Convert.ToInt32(res["occid"]);
                     int vMenuId = Convert.ToInt32(res["menuid"]);
 
-                    DataTable dtsss = ocEM.CheckOccMenuAllocate(vOccId, vMenuId, vEventId);
+                    DataTable dtAllocated = ocEM.CheckOccMenuAllocate(vOccId, vMenuId, vEventId);
                     // A null table means the lookup failed rather than found nothing, so it aborts
                     // the whole check instead of letting the menu pass.
-                    if (dtsss == null)
+                    if (dtAllocated == null)
                     {
                         throw (new Exception(ocEM.ErrorLog));
                     }
 
                     // Any row means the menu is still allocated on this occasion and cannot be
                     // removed.
-                    if (dtsss.Rows.Count > 0)
+                    if (dtAllocated.Rows.Count > 0)
                     {
 
-                        string strmenuName = dtsss.Rows[0]["MenuName"].ToString();
-                        MtypeError = new Dictionary<string, string>();
-                        MtypeError.Add("MenuId", vMenuId.ToString());
-                        MtypeError.Add("MenuName", strmenuName);
-                        mtypeError.Add(MtypeError);
-                        boo_mtypeError = true;
+                        string strmenuName = dtAllocated.Rows[0]["MenuName"].ToString();
+                        errorEntry = new Dictionary<string, string>();
+                        errorEntry.Add("MenuId", vMenuId.ToString());
+                        errorEntry.Add("MenuName", strmenuName);
+                        menuErrors.Add(errorEntry);
+                        hasMenuError = true;
                     }
                     else
                     {
@@ -86,17 +86,17 @@ namespace Event
                                 // menu, not a MenuName column.
                                 string strmenutype = dt1.Rows[0]["MenuType"].ToString();
 
-                                MtypeError = new Dictionary<string, string>();
-                                MtypeError.Add("MenuId", vMenuId.ToString());
-                                MtypeError.Add("MenuName", strmenutype);
-                                mtypeError.Add(MtypeError);
-                                boo_mtypeError = true;
+                                errorEntry = new Dictionary<string, string>();
+                                errorEntry.Add("MenuId", vMenuId.ToString());
+                                errorEntry.Add("MenuName", strmenutype);
+                                menuErrors.Add(errorEntry);
+                                hasMenuError = true;
                             }
                         }
                     }
                 }
-                bool ObooDrinkError = false;
-                List<Dictionary<string, string>> DrinkError = new List<Dictionary<string, string>>();
+                bool hasDrinkError = false;
+                List<Dictionary<string, string>> drinkErrors = new List<Dictionary<string, string>>();
 
                 // vDelDrink follows the same shape with "drinkid" in place of "menuid", and the
                 // same allocation and last-choice rules apply.
@@ -107,20 +107,20 @@ namespace Event
                     int vOccId = Convert.ToInt32(res["occid"]);
                     int vDrinkid = Convert.ToInt32(res["drinkid"]);
 
-                    DataTable dtsss = ocEM.CheckOccDrinkAllocate(vOccId, vDrinkid, vEventId);
-                    if (dtsss == null)
+                    DataTable dtAllocated = ocEM.CheckOccDrinkAllocate(vOccId, vDrinkid, vEventId);
+                    if (dtAllocated == null)
                     {
                         throw (new Exception(ocEM.ErrorLog));
                     }
-                    if (dtsss.Rows.Count > 0)
+                    if (dtAllocated.Rows.Count > 0)
                     {
-                        string strDrinkName = dtsss.Rows[0]["DrinkName"].ToString();
+                        string strDrinkName = dtAllocated.Rows[0]["DrinkName"].ToString();
                         
-                        MtypeError = new Dictionary<string, string>();
-                        MtypeError.Add("DrinkId", vDrinkid.ToString());                        
-                        MtypeError.Add("DrinkName", strDrinkName.ToString());
-                        DrinkError.Add(MtypeError);
-                        ObooDrinkError = true;
+                        errorEntry = new Dictionary<string, string>();
+                        errorEntry.Add("DrinkId", vDrinkid.ToString());                        
+                        errorEntry.Add("DrinkName", strDrinkName);
+                        drinkErrors.Add(errorEntry);
+                        hasDrinkError = true;
                     }
                     else
                     {
@@ -151,11 +151,11 @@ namespace Event
 
                                 string strDrinktype = dt1.Rows[0]["DrinkType"].ToString();
 
-                                MtypeError = new Dictionary<string, string>();
-                                MtypeError.Add("DrinkId", vDrinkid.ToString());
-                                MtypeError.Add("DrinkName", strDrinktype.ToString());
-                                DrinkError.Add(MtypeError);
-                                ObooDrinkError = true;
+                                errorEntry = new Dictionary<string, string>();
+                                errorEntry.Add("DrinkId", vDrinkid.ToString());
+                                errorEntry.Add("DrinkName", strDrinktype);
+                                drinkErrors.Add(errorEntry);
+                                hasDrinkError = true;
                             }
                         }
                     }
@@ -165,7 +165,7 @@ namespace Event
 
 
 
-                if (boo_mtypeError || ObooDrinkError)
+                if (hasMenuError || hasDrinkError)
                 {
                     objSuccess = "2";
                 }
@@ -177,28 +177,28 @@ namespace Event
                 // An empty list is padded with one entry of blank strings so "Menus" and "Drinks"
                 // always hold at least one object; callers should rely on Success, not list
                 // length, to detect conflicts.
-                if (boo_mtypeError == false)
+                if (hasMenuError == false)
                 {
-                    MtypeError = new Dictionary<string, string>();
-                    MtypeError.Add("MenuId", " ");
-                    MtypeError.Add("MenuName", " ");
-                    mtypeError.Add(MtypeError);
+                    errorEntry = new Dictionary<string, string>();
+                    errorEntry.Add("MenuId", " ");
+                    errorEntry.Add("MenuName", " ");
+                    menuErrors.Add(errorEntry);
                 }
-                if (ObooDrinkError == false)
+                if (hasDrinkError == false)
                 {
 
-                    MtypeError = new Dictionary<string, string>();
-                    MtypeError.Add("DrinkId", " ");
-                    MtypeError.Add("DrinkName", " ");
-                    DrinkError.Add(MtypeError);
+                    errorEntry = new Dictionary<string, string>();
+                    errorEntry.Add("DrinkId", " ");
+                    errorEntry.Add("DrinkName", " ");
+                    drinkErrors.Add(errorEntry);
 
                 }
 
                 var info = new Dictionary<string, Object>();
 
                 info.Add("Success", objSuccess);
-                info.Add("Menus", mtypeError);
-                info.Add("Drinks", DrinkError);
+                info.Add("Menus", menuErrors);
+                info.Add("Drinks", drinkErrors);
 
                 return giveJson(info);
 

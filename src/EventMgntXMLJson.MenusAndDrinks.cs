@@ -1005,7 +1005,7 @@ namespace Event
                         // Each element is turned back into text and parsed again, so it must be a
                         // JSON object. Anything else fails the cast and ends the call with Success
                         // "0".
-                        JsonObject jSubObject = (JsonObject)JsonConvert.Import(((object)jarrAdd[i]).ToString());
+                        JsonObject jSubObject = (JsonObject)JsonConvert.Import(jarrAdd[i].ToString());
 
                         // Convert.ToInt32 accepts numbers or numeric strings here. A missing key
                         // or non-numeric text throws and is reported through the catch.
@@ -1026,7 +1026,7 @@ namespace Event
                 {
                     for (int i = 0; i < jarrDel.Length; i++)
                     {
-                        JsonObject jSubObject = (JsonObject)JsonConvert.Import(((object)jarrDel[i]).ToString());
+                        JsonObject jSubObject = (JsonObject)JsonConvert.Import(jarrDel[i].ToString());
 
                         Int32 vOccId = Convert.ToInt32(jSubObject["occid"]);
                         Int32 vMenuId = Convert.ToInt32(jSubObject["menuid"]);
@@ -1047,7 +1047,7 @@ namespace Event
                 // empty array simply skips the loop.
                 for (int i = 0; i < jarrAddD.Length; i++)
                 {
-                    JsonObject jSubObject = (JsonObject)JsonConvert.Import(((object)jarrAddD[i]).ToString());
+                    JsonObject jSubObject = (JsonObject)JsonConvert.Import(jarrAddD[i].ToString());
 
                     Int32 vOccId = Convert.ToInt32(jSubObject["occid"]);
                     Int32 vDrinkId = Convert.ToInt32(jSubObject["drinkid"]);
@@ -1063,7 +1063,7 @@ namespace Event
                 JsonArray jarrDelD = (JsonArray)JsonConvert.Import(vDelDrink);
                 for (int i = 0; i < jarrDelD.Length; i++)
                 {
-                    JsonObject jSubObject = (JsonObject)JsonConvert.Import(((object)jarrDelD[i]).ToString());
+                    JsonObject jSubObject = (JsonObject)JsonConvert.Import(jarrDelD[i].ToString());
 
                     Int32 vOccId = Convert.ToInt32(jSubObject["occid"]);
                     Int32 vDrinkId = Convert.ToInt32(jSubObject["drinkid"]);

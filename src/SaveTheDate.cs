@@ -92,7 +92,7 @@ namespace Event
                         // base + "SaveTheDateMaster//card.png".
                         vImgUrl = vImgPath + "//" + vSTDImage;
                     }
-                    STDMaster.Add("ImageURL", Convert.ToString(vImgUrl));
+                    STDMaster.Add("ImageURL", vImgUrl);
 
                     STDMasterList.Add(STDMaster);
                 }
@@ -203,11 +203,11 @@ namespace Event
                         STDDetails.Add("Data", "Sample City, AB1 2CD");
                     }
 
-                    STDDetails.Add("ImageSize", Convert.ToString(vImageSize));
-                    STDDetails.Add("ImageFont", Convert.ToString(vImageFont));
-                    STDDetails.Add("ImageColor", Convert.ToString(vImageColor));
-                    STDDetails.Add("ImagehorizonX", Convert.ToString(vImagehorizonX));
-                    STDDetails.Add("ImageverticalY", Convert.ToString(vImageverticalY));
+                    STDDetails.Add("ImageSize", vImageSize);
+                    STDDetails.Add("ImageFont", vImageFont);
+                    STDDetails.Add("ImageColor", vImageColor);
+                    STDDetails.Add("ImagehorizonX", vImagehorizonX);
+                    STDDetails.Add("ImageverticalY", vImageverticalY);
                     STDDetails.Add("ImageFlag", Convert.ToString(vImageFlag));
 
                     string vImgUrl = string.Empty;
@@ -216,7 +216,7 @@ namespace Event
                         string vImgPath = ocComm.GetURL() + "SaveTheDateBackGround";
                         vImgUrl = vImgPath + "//" + vImageBackGround;
                     }
-                    STDDetails.Add("ImageURL", Convert.ToString(vImgUrl));
+                    STDDetails.Add("ImageURL", vImgUrl);
 
                     STDDetailsList.Add(STDDetails);
                 }
@@ -361,7 +361,7 @@ namespace Event
                         // "SaveTheDate//42//card.png".
                         vImgUrl = vImgPath + "//" + vEventId + "//" + vSTDImage;
                     }
-                    SaveTheDate.Add("ImageURL", Convert.ToString(vImgUrl));
+                    SaveTheDate.Add("ImageURL", vImgUrl);
                     SaveTheDate.Add("FavoriteFlag", Convert.ToString(vFavoriteFlag));
                     SaveTheDate.Add("SelectedFlag", Convert.ToString(vSelectedFlag));
 
@@ -388,18 +388,18 @@ namespace Event
             try
             {
                 ClearErrors();
-                DataTable mdt = ocEM.GetSTDBackgroundImage(vSTDId, vEventId);
-                if (mdt == null)
+                DataTable backgroundDT = ocEM.GetSTDBackgroundImage(vSTDId, vEventId);
+                if (backgroundDT == null)
                 {
                     throw new Exception(ocEM.ErrorLog);
                 }
-                int vSTDID = 0;
+                int vBackgroundSTDId = 0;
                 string vSTDBackground = string.Empty;
                 // Only the last row's id and background are kept; with no rows the returned STDId
                 // is "0" and ImageURL is empty.
-                foreach (DataRow dr in mdt.Rows)
+                foreach (DataRow dr in backgroundDT.Rows)
                 {
-                    vSTDID = Convert.ToInt32(dr["StdId"]);
+                    vBackgroundSTDId = Convert.ToInt32(dr["StdId"]);
                     vSTDBackground = Convert.ToString(dr["StdBack"]);
                 }
 
@@ -436,11 +436,11 @@ namespace Event
                         STDDetails.Add("Data", vDataText);
                     }
                     
-                    STDDetails.Add("ImageSize", Convert.ToString(vImageSize));
-                    STDDetails.Add("ImageFont", Convert.ToString(vImageFont));
-                    STDDetails.Add("ImageColor", Convert.ToString(vImageColor));
-                    STDDetails.Add("ImagehorizonX", Convert.ToString(vImagehorizonX));
-                    STDDetails.Add("ImageverticalY", Convert.ToString(vImageverticalY));
+                    STDDetails.Add("ImageSize", vImageSize);
+                    STDDetails.Add("ImageFont", vImageFont);
+                    STDDetails.Add("ImageColor", vImageColor);
+                    STDDetails.Add("ImagehorizonX", vImagehorizonX);
+                    STDDetails.Add("ImageverticalY", vImageverticalY);
                     STDDetails.Add("ImageFlag", Convert.ToString(vImageFlag));
 
                     string vImgUrl = string.Empty;
@@ -449,14 +449,14 @@ namespace Event
                         string vImgPath = ocComm.GetURL()+ "SaveTheDateBackGround";
                         vImgUrl = vImgPath + "//" + vSTDBackground;
                     }
-                    STDDetails.Add("ImageURL", Convert.ToString(vImgUrl));
+                    STDDetails.Add("ImageURL", vImgUrl);
 
                     STDDetailsList.Add(STDDetails);
                 }
 
                 Dictionary<string, object> objRes = new Dictionary<string, object>();
                 objRes.Add("STDDetails", STDDetailsList);
-                objRes.Add("STDId", Convert.ToString(vSTDID));
+                objRes.Add("STDId", Convert.ToString(vBackgroundSTDId));
                 return giveJson(objRes);
             }
             catch (Exception ex)

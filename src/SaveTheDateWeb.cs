@@ -85,7 +85,7 @@ namespace Event
                     xmlSTD.AppendChild(xmlSTDIdx);
 
                     XmlElement xmlSTDImage = xmlAllDoc.CreateElement("STDImage");
-                    xmlSTDImage.InnerText = Convert.ToString(vSTDImage);
+                    xmlSTDImage.InnerText = vSTDImage;
                     xmlSTD.AppendChild(xmlSTDImage);
 
                     string vImgUrl = string.Empty;
@@ -95,7 +95,7 @@ namespace Event
                         vImgUrl = vImgPath + "//" + vSTDImage;
                     }
                     XmlElement xmlImageURL = xmlAllDoc.CreateElement("ImageURL");
-                    xmlImageURL.InnerText = Convert.ToString(vImgUrl);
+                    xmlImageURL.InnerText = vImgUrl;
                     xmlSTD.AppendChild(xmlImageURL);
                 }
                 // The file is only written after every row is built, so a failure part-way leaves
@@ -212,23 +212,23 @@ namespace Event
 
 
                     XmlElement xmlImageSize = xmlAllDoc.CreateElement("ImageSize");
-                    xmlImageSize.InnerText = Convert.ToString(vImageSize);
+                    xmlImageSize.InnerText = vImageSize;
                     xmlSTDDetail.AppendChild(xmlImageSize);
 
                     XmlElement xmlImageFont = xmlAllDoc.CreateElement("ImageFont");
-                    xmlImageFont.InnerText = Convert.ToString(vImageFont);
+                    xmlImageFont.InnerText = vImageFont;
                     xmlSTDDetail.AppendChild(xmlImageFont);
 
                     XmlElement xmlImageColor = xmlAllDoc.CreateElement("ImageColor");
-                    xmlImageColor.InnerText = Convert.ToString(vImageColor);
+                    xmlImageColor.InnerText = vImageColor;
                     xmlSTDDetail.AppendChild(xmlImageColor);
 
                     XmlElement xmlImagehorizonX = xmlAllDoc.CreateElement("ImagehorizonX");
-                    xmlImagehorizonX.InnerText = Convert.ToString(vImagehorizonX);
+                    xmlImagehorizonX.InnerText = vImagehorizonX;
                     xmlSTDDetail.AppendChild(xmlImagehorizonX);
 
                     XmlElement xmlImageverticalY = xmlAllDoc.CreateElement("ImageverticalY");
-                    xmlImageverticalY.InnerText = Convert.ToString(vImageverticalY);
+                    xmlImageverticalY.InnerText = vImageverticalY;
                     xmlSTDDetail.AppendChild(xmlImageverticalY);
 
                     XmlElement xmlImageFlag = xmlAllDoc.CreateElement("ImageFlag");
@@ -242,7 +242,7 @@ namespace Event
                         vImgUrl = vImgPath + "//" + vImageBackGround;
                     }
                     XmlElement xmlImageURL = xmlAllDoc.CreateElement("ImageURL");
-                    xmlImageURL.InnerText = Convert.ToString(vImgUrl);
+                    xmlImageURL.InnerText = vImgUrl;
                     xmlSTDDetail.AppendChild(xmlImageURL);
                 }
                 xmlAllDoc.Save(pFilePath);
@@ -294,7 +294,7 @@ namespace Event
                     xmlData.AppendChild(xmlSTDId);
 
                     XmlElement xmlSTDImage = xmlAllDoc.CreateElement("STDImage");
-                    xmlSTDImage.InnerText = Convert.ToString(vSTDImage);
+                    xmlSTDImage.InnerText = vSTDImage;
                     xmlData.AppendChild(xmlSTDImage);
 
                     string vImgUrl = string.Empty;
@@ -304,7 +304,7 @@ namespace Event
                         vImgUrl = vImgPath + "//" + vEventId + "//" + vSTDImage;
                     }
                     XmlElement xmlImageURL = xmlAllDoc.CreateElement("ImageURL");
-                    xmlImageURL.InnerText = Convert.ToString(vImgUrl);
+                    xmlImageURL.InnerText = vImgUrl;
                     xmlData.AppendChild(xmlImageURL);
 
                     XmlElement xmlFavoriteFlag = xmlAllDoc.CreateElement("FavoriteFlag");
@@ -353,7 +353,7 @@ namespace Event
                     string vImgPath = ocComm.GetURL() + "SaveTheDate";
                     vImgUrl = vImgPath + "//" + vEventId + "//" + vSTDImage;
                 }
-                objRes.Add("ImageURL", Convert.ToString(vImgUrl));
+                objRes.Add("ImageURL", vImgUrl);
                 return giveJson(objRes);
             }
             catch (Exception ex)
