@@ -24,9 +24,9 @@ namespace Event
                 // Clears the error state left by an earlier call, so that a failure reported here
                 // belongs to this request.
                 ClearErrors();
-                DataTable dt21 = ocEM.GetEventBrideGroom(vEventId);
+                DataTable dtBrideGroom = ocEM.GetEventBrideGroom(vEventId);
 
-                if (dt21 == null)
+                if (dtBrideGroom == null)
                     throw new Exception(ocEM.ErrorLog);
 
                 int vBrideId = 0;
@@ -34,7 +34,7 @@ namespace Event
                 int vGroomId = 0;
                 string vGroomName = string.Empty;
 
-                foreach (DataRow dr2 in dt21.Rows)
+                foreach (DataRow dr2 in dtBrideGroom.Rows)
                 {
                     // UserType 3 marks the bride, and every other type is taken as the groom. If
                     // several rows share a role, the last row read wins.
@@ -77,48 +77,48 @@ namespace Event
                 XmlElement root = xmlDoc.CreateElement("Data");
                 xmlDoc.AppendChild(root);
 
-                XmlElement node0 = xmlDoc.CreateElement("RoleId");
-                node0.InnerText = Convert.ToString(vRoleId);
-                root.AppendChild(node0);
+                XmlElement xRoleId = xmlDoc.CreateElement("RoleId");
+                xRoleId.InnerText = Convert.ToString(vRoleId);
+                root.AppendChild(xRoleId);
 
-                XmlElement node1 = xmlDoc.CreateElement("BrideId");
-                node1.InnerText = Convert.ToString(vBrideId);
-                root.AppendChild(node1);
+                XmlElement xBrideId = xmlDoc.CreateElement("BrideId");
+                xBrideId.InnerText = Convert.ToString(vBrideId);
+                root.AppendChild(xBrideId);
 
-                XmlElement node2 = xmlDoc.CreateElement("BrideName");
-                node2.InnerText = vBrideName;
-                root.AppendChild(node2);
+                XmlElement xBrideName = xmlDoc.CreateElement("BrideName");
+                xBrideName.InnerText = vBrideName;
+                root.AppendChild(xBrideName);
 
-                XmlElement node3 = xmlDoc.CreateElement("GroomId");
-                node3.InnerText = Convert.ToString(vGroomId);
-                root.AppendChild(node3);
+                XmlElement xGroomId = xmlDoc.CreateElement("GroomId");
+                xGroomId.InnerText = Convert.ToString(vGroomId);
+                root.AppendChild(xGroomId);
 
-                XmlElement node4 = xmlDoc.CreateElement("GroomName");
-                node4.InnerText = vGroomName;
-                root.AppendChild(node4);
+                XmlElement xGroomName = xmlDoc.CreateElement("GroomName");
+                xGroomName.InnerText = vGroomName;
+                root.AppendChild(xGroomName);
 
-                XmlElement node5 = xmlDoc.CreateElement("WeddingDate");
-                node5.InnerText = weddDt.ToString("MMM dd yyyy");
-                root.AppendChild(node5);
+                XmlElement xWeddingDate = xmlDoc.CreateElement("WeddingDate");
+                xWeddingDate.InnerText = weddDt.ToString("MMM dd yyyy");
+                root.AppendChild(xWeddingDate);
 
-                XmlElement node6 = xmlDoc.CreateElement("DaysToGO");
-                node6.InnerText = Convert.ToString(vDaysToGO);
-                root.AppendChild(node6);
+                XmlElement xDaysToGO = xmlDoc.CreateElement("DaysToGO");
+                xDaysToGO.InnerText = Convert.ToString(vDaysToGO);
+                root.AppendChild(xDaysToGO);
 
-                XmlElement node7 = xmlDoc.CreateElement("MonthName");
-                node7.InnerText = weddDt.ToString("MMMM");
-                root.AppendChild(node7);
+                XmlElement xMonthName = xmlDoc.CreateElement("MonthName");
+                xMonthName.InnerText = weddDt.ToString("MMMM");
+                root.AppendChild(xMonthName);
 
-                DataTable dt22 = ocEM.GetEventMaster(vEventId);
+                DataTable dtEvent = ocEM.GetEventMaster(vEventId);
 
-                if (dt22 == null)
+                if (dtEvent == null)
                     throw new Exception(ocEM.ErrorLog);
 
                 XmlElement parentNode;
                 parentNode = xmlDoc.CreateElement("EventOcc");
                 root.AppendChild(parentNode);
 
-                foreach (DataRow dr2 in dt22.Rows)
+                foreach (DataRow dr2 in dtEvent.Rows)
                 {
                     XmlElement childNode;
                     childNode = xmlDoc.CreateElement("OccDetails");
@@ -143,61 +143,61 @@ namespace Event
                         vImgPath = baseFoldr + "//" + occImage;
                     }
 
-                    DataTable dtR23 = ocEM.CheckEventTable(vOccId, vEventId);
+                    DataTable dtEventTable = ocEM.CheckEventTable(vOccId, vEventId);
 
-                    if (dtR23 == null)
+                    if (dtEventTable == null)
                         throw new Exception(ocEM.ErrorLog);
 
-                    XmlElement node41 = xmlDoc.CreateElement("EventId");
-                    node41.InnerText = Convert.ToString(vOccId);
-                    childNode.AppendChild(node41);
+                    XmlElement xEventId = xmlDoc.CreateElement("EventId");
+                    xEventId.InnerText = Convert.ToString(vOccId);
+                    childNode.AppendChild(xEventId);
 
-                    XmlElement node42 = xmlDoc.CreateElement("VenueId");
-                    node42.InnerText = Convert.ToString(vVenueId);
-                    childNode.AppendChild(node42);
+                    XmlElement xVenueId = xmlDoc.CreateElement("VenueId");
+                    xVenueId.InnerText = Convert.ToString(vVenueId);
+                    childNode.AppendChild(xVenueId);
 
-                    XmlElement node43 = xmlDoc.CreateElement("VenueName");
-                    node43.InnerText = vVenueName;
-                    childNode.AppendChild(node43);
+                    XmlElement xVenueName = xmlDoc.CreateElement("VenueName");
+                    xVenueName.InnerText = vVenueName;
+                    childNode.AppendChild(xVenueName);
 
-                    XmlElement node44 = xmlDoc.CreateElement("EventName");
-                    node44.InnerText = vOccName;
-                    childNode.AppendChild(node44);
+                    XmlElement xEventName = xmlDoc.CreateElement("EventName");
+                    xEventName.InnerText = vOccName;
+                    childNode.AppendChild(xEventName);
 
-                    XmlElement node45 = xmlDoc.CreateElement("EventDate");
-                    node45.InnerText = vOccDate.ToString("MMM dd yyyy");
-                    childNode.AppendChild(node45);
+                    XmlElement xEventDate = xmlDoc.CreateElement("EventDate");
+                    xEventDate.InnerText = vOccDate.ToString("MMM dd yyyy");
+                    childNode.AppendChild(xEventDate);
 
-                    XmlElement node46 = xmlDoc.CreateElement("EventTime");
-                    node46.InnerText = vOccTime.ToString("HH:mm");
-                    childNode.AppendChild(node46);
+                    XmlElement xEventTime = xmlDoc.CreateElement("EventTime");
+                    xEventTime.InnerText = vOccTime.ToString("HH:mm");
+                    childNode.AppendChild(xEventTime);
 
-                    XmlElement node47 = xmlDoc.CreateElement("Discription");
-                    node47.InnerText = vOccDescd;
-                    childNode.AppendChild(node47);
+                    XmlElement xDiscription = xmlDoc.CreateElement("Discription");
+                    xDiscription.InnerText = vOccDescd;
+                    childNode.AppendChild(xDiscription);
 
-                    XmlElement node48 = xmlDoc.CreateElement("ImageURL");
-                    node48.InnerText = vImgPath;
-                    childNode.AppendChild(node48);
+                    XmlElement xImageURL = xmlDoc.CreateElement("ImageURL");
+                    xImageURL.InnerText = vImgPath;
+                    childNode.AppendChild(xImageURL);
 
                     // TableStatus is 1 as soon as CheckEventTable returns any row for this
                     // occasion, and 0 when it returns none.
-                    if (dtR23.Rows.Count > 0)
+                    if (dtEventTable.Rows.Count > 0)
                     {
-                        XmlElement node49 = xmlDoc.CreateElement("TableStatus");
-                        node49.InnerText = "1";
-                        childNode.AppendChild(node49);
+                        XmlElement xTableStatus = xmlDoc.CreateElement("TableStatus");
+                        xTableStatus.InnerText = "1";
+                        childNode.AppendChild(xTableStatus);
                     }
                     else
                     {
-                        XmlElement node50 = xmlDoc.CreateElement("TableStatus");
-                        node50.InnerText = "0";
-                        childNode.AppendChild(node50);
+                        XmlElement xTableStatus = xmlDoc.CreateElement("TableStatus");
+                        xTableStatus.InnerText = "0";
+                        childNode.AppendChild(xTableStatus);
                     }
 
-                    DataTable dt26 = ocEM.GetEventDetailsById(vOccId, vEventId);
+                    DataTable dtEventDetails = ocEM.GetEventDetailsById(vOccId, vEventId);
 
-                    if (dt26 == null)
+                    if (dtEventDetails == null)
                         throw new Exception(ocEM.ErrorLog);
 
                     // If there are no rows, the counts stay 0. If there are several rows, only the
@@ -205,225 +205,225 @@ namespace Event
                     int vAttendCount = 0;
                     int vNotAttendCount = 0;
                     int vWaitingCount = 0;
-                    foreach (DataRow dr5 in dt26.Rows)
+                    foreach (DataRow dr5 in dtEventDetails.Rows)
                     {
                         vAttendCount = Convert.ToInt32(dr5["AttendCount"]);
                         vNotAttendCount = Convert.ToInt32(dr5["NotAttendCount"]);
                         vWaitingCount = Convert.ToInt32(dr5["WaitingCount"]);
                     }
 
-                    XmlElement node61 = xmlDoc.CreateElement("AttendCount");
-                    node61.InnerText = Convert.ToString(vAttendCount);
-                    childNode.AppendChild(node61);
+                    XmlElement xAttendCount = xmlDoc.CreateElement("AttendCount");
+                    xAttendCount.InnerText = Convert.ToString(vAttendCount);
+                    childNode.AppendChild(xAttendCount);
 
-                    XmlElement node62 = xmlDoc.CreateElement("NotAttendCount");
-                    node62.InnerText = Convert.ToString(vNotAttendCount);
-                    childNode.AppendChild(node62);
+                    XmlElement xNotAttendCount = xmlDoc.CreateElement("NotAttendCount");
+                    xNotAttendCount.InnerText = Convert.ToString(vNotAttendCount);
+                    childNode.AppendChild(xNotAttendCount);
 
-                    XmlElement node63 = xmlDoc.CreateElement("WaitingCount");
-                    node63.InnerText = Convert.ToString(vWaitingCount);
-                    childNode.AppendChild(node63);
+                    XmlElement xWaitingCount = xmlDoc.CreateElement("WaitingCount");
+                    xWaitingCount.InnerText = Convert.ToString(vWaitingCount);
+                    childNode.AppendChild(xWaitingCount);
 
-                    DataTable dt12 = ocEM.GetOccMenu(vOccId);
+                    DataTable dtMenu = ocEM.GetOccMenu(vOccId);
 
-                    if (dt12 == null)
+                    if (dtMenu == null)
                         throw new Exception(ocEM.ErrorLog);
 
-                    XmlElement parentNode3 = xmlDoc.CreateElement("Menu");
-                    childNode.AppendChild(parentNode3);
+                    XmlElement xMenu = xmlDoc.CreateElement("Menu");
+                    childNode.AppendChild(xMenu);
 
                     // An IsSet of "1" means this occasion has no menu of its own, and no
                     // MenuDetails children follow. An IsSet of "0" is followed by one MenuDetails
                     // per chosen item.
-                    if (dt12.Rows.Count == 0)
+                    if (dtMenu.Rows.Count == 0)
                     {
-                        dt12 = ocEM.GetMenuMaster();
+                        dtMenu = ocEM.GetMenuMaster();
 
-                        if (dt12 == null)
+                        if (dtMenu == null)
                             throw new Exception(ocEM.ErrorLog);
 
-                        XmlElement node65 = xmlDoc.CreateElement("IsSet");
-                        node65.InnerText = "1";
-                        parentNode3.AppendChild(node65);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "1";
+                        xMenu.AppendChild(xIsSet);
                     }
                     else
                     {
-                        XmlElement node66 = xmlDoc.CreateElement("IsSet");
-                        node66.InnerText = "0";
-                        parentNode3.AppendChild(node66);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "0";
+                        xMenu.AppendChild(xIsSet);
 
-                        foreach (DataRow dr6 in dt12.Rows)
+                        foreach (DataRow dr6 in dtMenu.Rows)
                         {
-                            XmlElement childNode3;
-                            childNode3 = xmlDoc.CreateElement("MenuDetails");
-                            parentNode3.AppendChild(childNode3);
+                            XmlElement xMenuDetails;
+                            xMenuDetails = xmlDoc.CreateElement("MenuDetails");
+                            xMenu.AppendChild(xMenuDetails);
 
-                            XmlElement node15 = xmlDoc.CreateElement("OccMenuId");
-                            node15.InnerText = Convert.ToString(dr6["OccMenuId"]);
-                            childNode3.AppendChild(node15);
+                            XmlElement xOccMenuId = xmlDoc.CreateElement("OccMenuId");
+                            xOccMenuId.InnerText = Convert.ToString(dr6["OccMenuId"]);
+                            xMenuDetails.AppendChild(xOccMenuId);
 
-                            XmlElement node16 = xmlDoc.CreateElement("OccId");
-                            node16.InnerText = Convert.ToString(dr6["OccId"]);
-                            childNode3.AppendChild(node16);
+                            XmlElement xOccId = xmlDoc.CreateElement("OccId");
+                            xOccId.InnerText = Convert.ToString(dr6["OccId"]);
+                            xMenuDetails.AppendChild(xOccId);
 
-                            XmlElement node17 = xmlDoc.CreateElement("MenuId");
-                            node17.InnerText = Convert.ToString(dr6["MenuId"]);
-                            childNode3.AppendChild(node17);
+                            XmlElement xMenuId = xmlDoc.CreateElement("MenuId");
+                            xMenuId.InnerText = Convert.ToString(dr6["MenuId"]);
+                            xMenuDetails.AppendChild(xMenuId);
 
-                            XmlElement node18 = xmlDoc.CreateElement("MenuType");
-                            node18.InnerText = Convert.ToString(dr6["MenuType"]);
-                            childNode3.AppendChild(node18);
+                            XmlElement xMenuType = xmlDoc.CreateElement("MenuType");
+                            xMenuType.InnerText = Convert.ToString(dr6["MenuType"]);
+                            xMenuDetails.AppendChild(xMenuType);
                         }
                     }
 
-                    DataTable dt13 = ocEM.GetOccDrink(vOccId);
+                    DataTable dtDrink = ocEM.GetOccDrink(vOccId);
 
-                    if (dt13 == null)
+                    if (dtDrink == null)
                         throw new Exception(ocEM.ErrorLog);
 
-                    XmlElement parentNode4 = xmlDoc.CreateElement("Drink");
-                    childNode.AppendChild(parentNode4);
+                    XmlElement xDrink = xmlDoc.CreateElement("Drink");
+                    childNode.AppendChild(xDrink);
 
                     // Drinks follow the same rule as the menu: IsSet "1" with no children when
                     // none are chosen, and IsSet "0" with one DrinkDetails per chosen drink.
-                    if (dt13.Rows.Count == 0)
+                    if (dtDrink.Rows.Count == 0)
                     {
-                        dt13 = ocEM.GetDrinkMaster();
+                        dtDrink = ocEM.GetDrinkMaster();
 
-                        if (dt13 == null)
+                        if (dtDrink == null)
                             throw new Exception(ocEM.ErrorLog);
 
-                        XmlElement node71 = xmlDoc.CreateElement("IsSet");
-                        node71.InnerText = "1";
-                        parentNode4.AppendChild(node71);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "1";
+                        xDrink.AppendChild(xIsSet);
                     }
                     else
                     {
-                        XmlElement node72 = xmlDoc.CreateElement("IsSet");
-                        node72.InnerText = "0";
-                        parentNode4.AppendChild(node72);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "0";
+                        xDrink.AppendChild(xIsSet);
 
-                        foreach (DataRow dr7 in dt13.Rows)
+                        foreach (DataRow dr7 in dtDrink.Rows)
                         {
-                            XmlElement childNode4;
-                            childNode4 = xmlDoc.CreateElement("DrinkDetails");
-                            parentNode4.AppendChild(childNode4);
+                            XmlElement xDrinkDetails;
+                            xDrinkDetails = xmlDoc.CreateElement("DrinkDetails");
+                            xDrink.AppendChild(xDrinkDetails);
 
-                            XmlElement node73 = xmlDoc.CreateElement("OccDrinkId");
-                            node73.InnerText = Convert.ToString(dr7["OccDrinkId"]);
-                            childNode4.AppendChild(node73);
+                            XmlElement xOccDrinkId = xmlDoc.CreateElement("OccDrinkId");
+                            xOccDrinkId.InnerText = Convert.ToString(dr7["OccDrinkId"]);
+                            xDrinkDetails.AppendChild(xOccDrinkId);
 
-                            XmlElement node74 = xmlDoc.CreateElement("OccId");
-                            node74.InnerText = Convert.ToString(dr7["OccId"]);
-                            childNode4.AppendChild(node74);
+                            XmlElement xOccId = xmlDoc.CreateElement("OccId");
+                            xOccId.InnerText = Convert.ToString(dr7["OccId"]);
+                            xDrinkDetails.AppendChild(xOccId);
 
-                            XmlElement node75 = xmlDoc.CreateElement("DrinkId");
-                            node75.InnerText = Convert.ToString(dr7["DrinkId"]);
-                            childNode4.AppendChild(node75);
+                            XmlElement xDrinkId = xmlDoc.CreateElement("DrinkId");
+                            xDrinkId.InnerText = Convert.ToString(dr7["DrinkId"]);
+                            xDrinkDetails.AppendChild(xDrinkId);
 
-                            XmlElement node76 = xmlDoc.CreateElement("DrinkType");
-                            node76.InnerText = Convert.ToString(dr7["DrinkType"]);
-                            childNode4.AppendChild(node76);
+                            XmlElement xDrinkType = xmlDoc.CreateElement("DrinkType");
+                            xDrinkType.InnerText = Convert.ToString(dr7["DrinkType"]);
+                            xDrinkDetails.AppendChild(xDrinkType);
                         }
                     }
 
-                    DataTable dt14 = ocEM.GetOccDressCodeMan(vOccId);
+                    DataTable dtManDressCode = ocEM.GetOccDressCodeMan(vOccId);
 
-                    if (dt14 == null)
+                    if (dtManDressCode == null)
                         throw new Exception(ocEM.ErrorLog);
 
-                    DataTable dt15 = ocEM.GetOccDressCodeWoman(vOccId);
+                    DataTable dtWomanDressCode = ocEM.GetOccDressCodeWoman(vOccId);
 
-                    if (dt15 == null)
+                    if (dtWomanDressCode == null)
                         throw new Exception(ocEM.ErrorLog);
 
-                    XmlElement parentNode5 = xmlDoc.CreateElement("Man");
-                    childNode.AppendChild(parentNode5);
+                    XmlElement xMan = xmlDoc.CreateElement("Man");
+                    childNode.AppendChild(xMan);
 
                     // For the men's dress code, IsSet "1" means no code is chosen for this
                     // occasion and no ManDetails children are written.
-                    if (dt14.Rows.Count == 0)
+                    if (dtManDressCode.Rows.Count == 0)
                     {
-                        XmlElement node81 = xmlDoc.CreateElement("IsSet");
-                        node81.InnerText = "1";
-                        parentNode5.AppendChild(node81);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "1";
+                        xMan.AppendChild(xIsSet);
 
-                        dt14 = ocEM.GetDressCodeType("Man");
-                        if (dt14 == null)
+                        dtManDressCode = ocEM.GetDressCodeType("Man");
+                        if (dtManDressCode == null)
                             throw new Exception(ocEM.ErrorLog);
                     }
                     else
                     {
-                        XmlElement node82 = xmlDoc.CreateElement("IsSet");
-                        node82.InnerText = "0";
-                        parentNode5.AppendChild(node82);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "0";
+                        xMan.AppendChild(xIsSet);
 
-                        foreach (DataRow dr8 in dt14.Rows)
+                        foreach (DataRow dr8 in dtManDressCode.Rows)
                         {
-                            XmlElement childNode5;
-                            childNode5 = xmlDoc.CreateElement("ManDetails");
-                            parentNode5.AppendChild(childNode5);
+                            XmlElement xDressDetails;
+                            xDressDetails = xmlDoc.CreateElement("ManDetails");
+                            xMan.AppendChild(xDressDetails);
 
-                            XmlElement node83 = xmlDoc.CreateElement("OccDressId");
-                            node83.InnerText = Convert.ToString(dr8["OccDressId"]);
-                            childNode5.AppendChild(node83);
+                            XmlElement xOccDressId = xmlDoc.CreateElement("OccDressId");
+                            xOccDressId.InnerText = Convert.ToString(dr8["OccDressId"]);
+                            xDressDetails.AppendChild(xOccDressId);
 
-                            XmlElement node84 = xmlDoc.CreateElement("OccId");
-                            node84.InnerText = Convert.ToString(dr8["OccId"]);
-                            childNode5.AppendChild(node84);
+                            XmlElement xOccId = xmlDoc.CreateElement("OccId");
+                            xOccId.InnerText = Convert.ToString(dr8["OccId"]);
+                            xDressDetails.AppendChild(xOccId);
 
-                            XmlElement node85 = xmlDoc.CreateElement("DressCodeId");
-                            node85.InnerText = Convert.ToString(dr8["DressCodeId"]);
-                            childNode5.AppendChild(node85);
+                            XmlElement xDressCodeId = xmlDoc.CreateElement("DressCodeId");
+                            xDressCodeId.InnerText = Convert.ToString(dr8["DressCodeId"]);
+                            xDressDetails.AppendChild(xDressCodeId);
 
-                            XmlElement node86 = xmlDoc.CreateElement("DressCode");
-                            node86.InnerText = Convert.ToString(dr8["DressCode"]);
-                            childNode5.AppendChild(node86);
+                            XmlElement xDressCode = xmlDoc.CreateElement("DressCode");
+                            xDressCode.InnerText = Convert.ToString(dr8["DressCode"]);
+                            xDressDetails.AppendChild(xDressCode);
                         }
                     }
 
-                    XmlElement parentNode6 = xmlDoc.CreateElement("Woman");
-                    childNode.AppendChild(parentNode6);
+                    XmlElement xWoman = xmlDoc.CreateElement("Woman");
+                    childNode.AppendChild(xWoman);
 
                     // For the women's dress code, IsSet "1" means no code is chosen for this
                     // occasion and no WomanDetails children are written.
-                    if (dt15.Rows.Count == 0)
+                    if (dtWomanDressCode.Rows.Count == 0)
                     {
-                        XmlElement node91 = xmlDoc.CreateElement("IsSet");
-                        node91.InnerText = "1";
-                        parentNode6.AppendChild(node91);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "1";
+                        xWoman.AppendChild(xIsSet);
 
-                        dt15 = ocEM.GetDressCodeType("Woman");
-                        if (dt15 == null)
+                        dtWomanDressCode = ocEM.GetDressCodeType("Woman");
+                        if (dtWomanDressCode == null)
                             throw new Exception(ocEM.ErrorLog);
                     }
                     else
                     {
-                        XmlElement node92 = xmlDoc.CreateElement("IsSet");
-                        node92.InnerText = "0";
-                        parentNode6.AppendChild(node92);
+                        XmlElement xIsSet = xmlDoc.CreateElement("IsSet");
+                        xIsSet.InnerText = "0";
+                        xWoman.AppendChild(xIsSet);
 
-                        foreach (DataRow dr8 in dt15.Rows)
+                        foreach (DataRow dr8 in dtWomanDressCode.Rows)
                         {
-                            XmlElement childNode5;
-                            childNode5 = xmlDoc.CreateElement("WomanDetails");
-                            parentNode6.AppendChild(childNode5);
+                            XmlElement xDressDetails;
+                            xDressDetails = xmlDoc.CreateElement("WomanDetails");
+                            xWoman.AppendChild(xDressDetails);
 
-                            XmlElement node93 = xmlDoc.CreateElement("OccDressId");
-                            node93.InnerText = Convert.ToString(dr8["OccDressId"]);
-                            childNode5.AppendChild(node93);
+                            XmlElement xOccDressId = xmlDoc.CreateElement("OccDressId");
+                            xOccDressId.InnerText = Convert.ToString(dr8["OccDressId"]);
+                            xDressDetails.AppendChild(xOccDressId);
 
-                            XmlElement node94 = xmlDoc.CreateElement("OccId");
-                            node94.InnerText = Convert.ToString(dr8["OccId"]);
-                            childNode5.AppendChild(node94);
+                            XmlElement xOccId = xmlDoc.CreateElement("OccId");
+                            xOccId.InnerText = Convert.ToString(dr8["OccId"]);
+                            xDressDetails.AppendChild(xOccId);
 
-                            XmlElement node95 = xmlDoc.CreateElement("DressCodeId");
-                            node95.InnerText = Convert.ToString(dr8["DressCodeId"]);
-                            childNode5.AppendChild(node95);
+                            XmlElement xDressCodeId = xmlDoc.CreateElement("DressCodeId");
+                            xDressCodeId.InnerText = Convert.ToString(dr8["DressCodeId"]);
+                            xDressDetails.AppendChild(xDressCodeId);
 
-                            XmlElement node96 = xmlDoc.CreateElement("DressCode");
-                            node96.InnerText = Convert.ToString(dr8["DressCode"]);
-                            childNode5.AppendChild(node96);
+                            XmlElement xDressCode = xmlDoc.CreateElement("DressCode");
+                            xDressCode.InnerText = Convert.ToString(dr8["DressCode"]);
+                            xDressDetails.AppendChild(xDressCode);
                         }
                     }
 
@@ -435,14 +435,14 @@ namespace Event
                         if (ocEM.ErrorFlag)
                             throw new Exception(ocEM.ErrorLog);
                     }
-                    XmlElement node64 = xmlDoc.CreateElement("GuestStatus");
-                    node64.InnerText = Convert.ToString(vAttendStatus);
-                    childNode.AppendChild(node64);
+                    XmlElement xGuestStatus = xmlDoc.CreateElement("GuestStatus");
+                    xGuestStatus.InnerText = Convert.ToString(vAttendStatus);
+                    childNode.AppendChild(xGuestStatus);
                 }
 
-                DataTable dt11 = ocEM.GetEventUserName(userId, vEventId);
+                DataTable dtUserName = ocEM.GetEventUserName(userId, vEventId);
 
-                if (dt11 == null)
+                if (dtUserName == null)
                     throw new Exception(ocEM.ErrorLog);
 
                 string vFirstNAme = string.Empty;
@@ -450,56 +450,56 @@ namespace Event
 
                 // If there are several rows, the last one supplies the name. If there are none,
                 // the name is written as a single space.
-                foreach (DataRow dr2 in dt11.Rows)
+                foreach (DataRow dr2 in dtUserName.Rows)
                 {
                     vFirstNAme = Convert.ToString(dr2["FirstName"]);
                     vLastNAme = Convert.ToString(dr2["LastName"]);
                 }
 
-                XmlElement node8 = xmlDoc.CreateElement("UserName");
-                node8.InnerText = vFirstNAme + " " + vLastNAme;
+                XmlElement xUserName = xmlDoc.CreateElement("UserName");
+                xUserName.InnerText = vFirstNAme + " " + vLastNAme;
                 // UserName is appended to EventOcc, not to the root. It therefore follows all the
                 // OccDetails elements, and readers must look for it there.
-                parentNode.AppendChild(node8);
+                parentNode.AppendChild(xUserName);
 
                 DataTable dtAlb = ocPhoto.GetPhotoAlbumDetails(vEventId, userId);
 
                 if (dtAlb == null)
                     throw new Exception(ocPhoto.ErrorLog);
 
-                XmlElement parentNode1;
-                parentNode1 = xmlDoc.CreateElement("Albums");
-                root.AppendChild(parentNode1);
+                XmlElement xAlbums;
+                xAlbums = xmlDoc.CreateElement("Albums");
+                root.AppendChild(xAlbums);
 
                 foreach (DataRow drAlb in dtAlb.Rows)
                 {
                     XmlElement childNode;
                     childNode = xmlDoc.CreateElement("Album");
-                    parentNode1.AppendChild(childNode);
+                    xAlbums.AppendChild(childNode);
 
-                    XmlElement node200 = xmlDoc.CreateElement("AlbumId");
-                    node200.InnerText = Convert.ToString(drAlb["AlbumId"]);
-                    childNode.AppendChild(node200);
+                    XmlElement xAlbumId = xmlDoc.CreateElement("AlbumId");
+                    xAlbumId.InnerText = Convert.ToString(drAlb["AlbumId"]);
+                    childNode.AppendChild(xAlbumId);
 
-                    XmlElement node201 = xmlDoc.CreateElement("AlbumName");
-                    node201.InnerText = Convert.ToString(drAlb["AlbumName"]);
-                    childNode.AppendChild(node201);
+                    XmlElement xAlbumName = xmlDoc.CreateElement("AlbumName");
+                    xAlbumName.InnerText = Convert.ToString(drAlb["AlbumName"]);
+                    childNode.AppendChild(xAlbumName);
 
-                    XmlElement node202 = xmlDoc.CreateElement("OccId");
-                    node202.InnerText = Convert.ToString(drAlb["OccId"]);
-                    childNode.AppendChild(node202);
+                    XmlElement xOccId = xmlDoc.CreateElement("OccId");
+                    xOccId.InnerText = Convert.ToString(drAlb["OccId"]);
+                    childNode.AppendChild(xOccId);
 
-                    XmlElement node203 = xmlDoc.CreateElement("OccName");
-                    node203.InnerText = Convert.ToString(drAlb["OccName"]);
-                    childNode.AppendChild(node203);
+                    XmlElement xOccName = xmlDoc.CreateElement("OccName");
+                    xOccName.InnerText = Convert.ToString(drAlb["OccName"]);
+                    childNode.AppendChild(xOccName);
 
-                    XmlElement node204 = xmlDoc.CreateElement("EventId");
-                    node204.InnerText = Convert.ToString(drAlb["EventId"]);
-                    childNode.AppendChild(node204);
+                    XmlElement xEventId = xmlDoc.CreateElement("EventId");
+                    xEventId.InnerText = Convert.ToString(drAlb["EventId"]);
+                    childNode.AppendChild(xEventId);
 
-                    XmlElement node205 = xmlDoc.CreateElement("EventName");
-                    node205.InnerText = Convert.ToString(drAlb["EventName"]);
-                    childNode.AppendChild(node205);
+                    XmlElement xEventName = xmlDoc.CreateElement("EventName");
+                    xEventName.InnerText = Convert.ToString(drAlb["EventName"]);
+                    childNode.AppendChild(xEventName);
 
                     int vAlbumId = Convert.ToInt32(drAlb["AlbumId"]);
                     int vLikecnt = ocPhoto.GetAlbuLikeCount(vAlbumId);
@@ -526,15 +526,15 @@ namespace Event
                             throw new Exception(ocPhoto.ErrorLog);
                     }
 
-                    XmlElement node206 = xmlDoc.CreateElement("LikeCount");
-                    node206.InnerText = Convert.ToString(vLikecnt);
-                    childNode.AppendChild(node206);
-                    XmlElement node207 = xmlDoc.CreateElement("CommentCount");
-                    node207.InnerText = Convert.ToString(vCmtcnt);
-                    childNode.AppendChild(node207);
-                    XmlElement node208 = xmlDoc.CreateElement("PhotoCount");
-                    node208.InnerText = Convert.ToString(vPhotocnt);
-                    childNode.AppendChild(node208);
+                    XmlElement xLikeCount = xmlDoc.CreateElement("LikeCount");
+                    xLikeCount.InnerText = Convert.ToString(vLikecnt);
+                    childNode.AppendChild(xLikeCount);
+                    XmlElement xCommentCount = xmlDoc.CreateElement("CommentCount");
+                    xCommentCount.InnerText = Convert.ToString(vCmtcnt);
+                    childNode.AppendChild(xCommentCount);
+                    XmlElement xPhotoCount = xmlDoc.CreateElement("PhotoCount");
+                    xPhotoCount.InnerText = Convert.ToString(vPhotocnt);
+                    childNode.AppendChild(xPhotoCount);
                 }
                 // Saving happens only after the whole document is built. A failure part way
                 // through therefore leaves any earlier file at pFilePath untouched.
@@ -560,9 +560,9 @@ namespace Event
             try
             {
                 ClearErrors();
-                DataTable dtR22 = ocTask.GetTop5PenddingTask(vEventId, userId);
+                DataTable dtTasks = ocTask.GetTop5PenddingTask(vEventId, userId);
 
-                if (dtR22 == null)
+                if (dtTasks == null)
                     throw new Exception(ocTask.ErrorLog);
 
                 XmlDocument xmlDoc = new XmlDocument();
@@ -573,35 +573,35 @@ namespace Event
 
                 XmlElement root = xmlDoc.CreateElement("Tasks");
                 xmlDoc.AppendChild(root);
-                if (dtR22.Rows.Count > 0)
+                if (dtTasks.Rows.Count > 0)
                 {
-                    foreach (DataRow dr2 in dtR22.Rows)
+                    foreach (DataRow dr2 in dtTasks.Rows)
                     {
                         XmlElement childNode;
                         childNode = xmlDoc.CreateElement("Task");
                         root.AppendChild(childNode);
 
-                        XmlElement node1 = xmlDoc.CreateElement("TaskId");
-                        node1.InnerText = Convert.ToString(dr2["TaskId"]);
-                        childNode.AppendChild(node1);
+                        XmlElement xTaskId = xmlDoc.CreateElement("TaskId");
+                        xTaskId.InnerText = Convert.ToString(dr2["TaskId"]);
+                        childNode.AppendChild(xTaskId);
 
-                        XmlElement node2 = xmlDoc.CreateElement("TaskName");
-                        node2.InnerText = Convert.ToString(dr2["TaskName"]);
-                        childNode.AppendChild(node2);
+                        XmlElement xTaskName = xmlDoc.CreateElement("TaskName");
+                        xTaskName.InnerText = Convert.ToString(dr2["TaskName"]);
+                        childNode.AppendChild(xTaskName);
 
-                        XmlElement node3 = xmlDoc.CreateElement("TaskDate");
+                        XmlElement xTaskDate = xmlDoc.CreateElement("TaskDate");
                         // Task and reminder dates are written as day and short month without a
                         // year, for example "05 Mar".
-                        node3.InnerText = Convert.ToDateTime(dr2["TaskDate"]).ToString("dd MMM");
-                        childNode.AppendChild(node3);
+                        xTaskDate.InnerText = Convert.ToDateTime(dr2["TaskDate"]).ToString("dd MMM");
+                        childNode.AppendChild(xTaskDate);
 
-                        XmlElement node4 = xmlDoc.CreateElement("IsDone");
-                        node4.InnerText = Convert.ToString(dr2["IsDone"]);
-                        childNode.AppendChild(node4);
+                        XmlElement xIsDone = xmlDoc.CreateElement("IsDone");
+                        xIsDone.InnerText = Convert.ToString(dr2["IsDone"]);
+                        childNode.AppendChild(xIsDone);
 
-                        XmlElement node5 = xmlDoc.CreateElement("RemindDate");
-                        node5.InnerText = Convert.ToDateTime(dr2["RemindDate"]).ToString("dd MMM");
-                        childNode.AppendChild(node5);
+                        XmlElement xRemindDate = xmlDoc.CreateElement("RemindDate");
+                        xRemindDate.InnerText = Convert.ToDateTime(dr2["RemindDate"]).ToString("dd MMM");
+                        childNode.AppendChild(xRemindDate);
                     }
                 }
                 xmlDoc.Save(pFilePath);
@@ -626,31 +626,31 @@ namespace Event
             try
             {
                 ClearErrors();
-                DataTable dt1 = ocEM.GetCurrCodeSymbol(vEventId);
+                DataTable dtCurrency = ocEM.GetCurrCodeSymbol(vEventId);
 
-                if (dt1 == null)
+                if (dtCurrency == null)
                     throw new Exception(ocEM.ErrorLog);
 
                 string vCurrSymbol = string.Empty;
                 string vCurrCode = string.Empty;
                 int vCountryId = 0;
-                foreach (DataRow dr in dt1.Rows)
+                foreach (DataRow dr in dtCurrency.Rows)
                 {
                     vCurrSymbol = Convert.ToString(dr["CurSymbol"]);
                     vCurrCode = Convert.ToString(dr["CurrencyCode"]);
                     vCountryId = Convert.ToInt32(dr["CountryId"]);
                 }
 
-                DataTable dt2 = ocBudget.GetBudgetData(vEventId);
+                DataTable dtBudget = ocBudget.GetBudgetData(vEventId);
 
-                if (dt2 == null)
+                if (dtBudget == null)
                     throw new Exception(ocBudget.ErrorLog);
 
                 List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
 
                 // When the event has no budget rows, Items is an empty list and the item master is
                 // never read.
-                if (dt2.Rows.Count > 0)
+                if (dtBudget.Rows.Count > 0)
                 {
                     double vTotWeddBudAmt = ocBudget.GetWeddingBudAmt(vEventId);
                     // A total of 0 is treated as an error only when ErrorFlag is set.
@@ -678,7 +678,7 @@ namespace Event
                         double vItemAmt = 0.00;
                         // An item can have several budget rows, and their amounts are added
                         // together. An item with no rows keeps an amount of 0.
-                        DataRow[] f = dt2.Select("ItemId='" + vItemId + "'");
+                        DataRow[] f = dtBudget.Select("ItemId='" + vItemId + "'");
                         if (f.Length > 0)
                         {
                             foreach (DataRow dr2 in f)
@@ -732,9 +732,9 @@ namespace Event
                         throw new Exception(ocEM.ErrorLog);
                 }
 
-                DataTable dt21 = ocEM.GetEventBrideGroom(vEventId);
+                DataTable dtBrideGroom = ocEM.GetEventBrideGroom(vEventId);
 
-                if (dt21 == null)
+                if (dtBrideGroom == null)
                     throw new Exception(ocEM.ErrorLog);
 
                 // These arrays hold exactly two people. The first row becomes the user and the
@@ -744,7 +744,7 @@ namespace Event
                 string[] vUserName = new string[2];
                 int[] vUserType = new int[2];
                 int i = 0;
-                foreach (DataRow dr2 in dt21.Rows)
+                foreach (DataRow dr2 in dtBrideGroom.Rows)
                 {
                     vUserId[i] = Convert.ToInt32(dr2["UserId"]);
                     vUserName[i] = Convert.ToString(dr2["FirstName"]);

@@ -2168,10 +2168,10 @@ namespace Event
                     // Runs only when the calendar day changes, not the time.
                     if (eventdate1.Date != vEventDate.Date)
                     {
-                        // dt2 ends as the earliest occasion date of the event, skipping 1900-01-01
+                        // fEventDate ends as the earliest occasion date of the event, skipping 1900-01-01
                         // entries, which mean "no date". If every occasion is undated, nothing
                         // below runs.
-                        DateTime dt2 = new DateTime(1900, 1, 1);
+                        DateTime fEventDate = new DateTime(1900, 1, 1);
                         DataTable dt1 = ocEM.GetEventOcc(vEventId);
                         if (dt1 == null)
                         {
@@ -2182,22 +2182,22 @@ namespace Event
                             DateTime eventdate = Convert.ToDateTime(dr["OccDate"]);
                             if (eventdate.ToString("yyyy-MM-dd") != "1900-01-01")
                             {
-                                if (dt2.ToString("yyyy-MM-dd") == "1900-01-01")
+                                if (fEventDate.ToString("yyyy-MM-dd") == "1900-01-01")
                                 {
-                                    dt2 = eventdate.Date;
+                                    fEventDate = eventdate.Date;
                                 }
                                 else
                                 {
-                                    if (dt2.Date > eventdate.Date)
+                                    if (fEventDate.Date > eventdate.Date)
                                     {
-                                        dt2 = eventdate.Date;
+                                        fEventDate = eventdate.Date;
                                     }
                                 }
                             }
                         }
-                        if (dt2.ToString("yyyy-MM-dd") != "1900-01-01")
+                        if (fEventDate.ToString("yyyy-MM-dd") != "1900-01-01")
                         {
-                            bool valid9 = ocEM.UpdateEventDate(vEventId, dt2.Date);
+                            bool valid9 = ocEM.UpdateEventDate(vEventId, fEventDate.Date);
                             if (!valid9)
                             {
                                 throw new Exception(ocEM.ErrorLog);
@@ -2208,7 +2208,7 @@ namespace Event
                                 throw new Exception(ocEM.ErrorLog);
                             }
                             // Each pending default task is deleted and stored again, due TaskDays
-                            // before dt2. Example: dt2 of 20 June with 30 days gives 21 May. A due
+                            // before fEventDate. Example: fEventDate of 20 June with 30 days gives 21 May. A due
                             // date already in the past is moved to today.
                             foreach (DataRow dr in dt9.Rows)
                             {
@@ -2225,15 +2225,15 @@ namespace Event
                                     throw new Exception(ocEM.ErrorLog);
                                 }
 
-                                DateTime dt8 = dt2.AddDays(-taskday);
-                                if (dt8.Date < todayDtTime.Date)
+                                DateTime taskDate = fEventDate.AddDays(-taskday);
+                                if (taskDate.Date < todayDtTime.Date)
                                 {
-                                    dt8 = todayDtTime.Date;
+                                    taskDate = todayDtTime.Date;
                                 }
                                 DateTime taskTime = new DateTime(1900, 1, 1, 0, 0, 0);
 
 
-                                bool valid2 = ocEM.StoreTaskMgnt(taskname, 0, dt8, catogory, "",
+                                bool valid2 = ocEM.StoreTaskMgnt(taskname, 0, taskDate, catogory, "",
                                                       assignid, 0, vCreatedBy,
                                                       todayDtTime, vEventId, taskTime, taskdefid, taskTime, taskTime);
                                 if (!valid2)
