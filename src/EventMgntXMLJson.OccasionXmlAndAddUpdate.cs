@@ -506,15 +506,15 @@ namespace Event
                             // If there are several rows, the last one is kept. With none, ParentId
                             // stays 0 and ParentName is a single space, which marks a user with no
                             // parent.
-                            DataTable usValid = ocEM.GetCompParentName(UserId, vEventId);
-                            if (usValid == null)
+                            DataTable dtCompParent = ocEM.GetCompParentName(UserId, vEventId);
+                            if (dtCompParent == null)
                             {
                                 throw new Exception(ocEM.ErrorLog);
                             }
                             Int32 ParentId = 0;
                             String ParentFirstName = "";
                             String ParentLastName = "";
-                            foreach (DataRow cRow in usValid.Rows)
+                            foreach (DataRow cRow in dtCompParent.Rows)
                             {
                                 ParentId = Convert.ToInt32(cRow["UserId"]);
                                 ParentFirstName = Convert.ToString(cRow["FirstName"]);
@@ -658,15 +658,15 @@ namespace Event
                             XmlElement CompCount = cXMLDoc.CreateElement("CompCount");
                             CompCount.InnerText = leftComp.ToString();
                             xmlUserDetails.AppendChild(CompCount);
-                            DataTable usValid = ocEM.GetCompParentName(UserId, vEventId);
-                            if (usValid == null)
+                            DataTable dtCompParent = ocEM.GetCompParentName(UserId, vEventId);
+                            if (dtCompParent == null)
                             {
                                 throw new Exception(ocEM.ErrorLog);
                             }
                             Int32 ParentId = 0;
                             String ParentFirstName = "";
                             String ParentLastName = "";
-                            foreach (DataRow cRow in usValid.Rows)
+                            foreach (DataRow cRow in dtCompParent.Rows)
                             {
                                 ParentId = Convert.ToInt32(cRow["UserId"]);
                                 ParentFirstName = Convert.ToString(cRow["FirstName"]);

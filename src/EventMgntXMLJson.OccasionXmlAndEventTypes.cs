@@ -450,7 +450,7 @@ namespace Event
                 }
                 // Room for two users: the first row fills the User fields and the second fills the
                 // Partner fields. With one row, the Partner fields stay at their defaults: 0 for
-                // the ids and types, and null for the name, which Convert.ToString turns into "".
+                // the ids and types, and null for the name, which is written as a JSON null.
                 int[] CoupleId = new int[2];
                 string[] CoupleName = new string[2];
                 int[] CoupleType = new int[2];

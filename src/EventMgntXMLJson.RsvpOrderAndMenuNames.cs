@@ -308,12 +308,12 @@ namespace Event
                     var Menu = new List<Dictionary<string, string>>();
                     foreach (DataRow odr in oDTMenu.Rows)
                     {
-                        Dictionary<string, string> oState = new Dictionary<string, string>();
-                        oState.Add("OccMenuId", Convert.ToString(odr["OccMenuId"]));
-                        oState.Add("OccId", Convert.ToString(odr["OccId"]));
-                        oState.Add("MenuId", Convert.ToString(odr["MenuId"]));
-                        oState.Add("MenuType", Convert.ToString(odr["MenuType"]));
-                        Menu.Add(oState);
+                        Dictionary<string, string> oItem = new Dictionary<string, string>();
+                        oItem.Add("OccMenuId", Convert.ToString(odr["OccMenuId"]));
+                        oItem.Add("OccId", Convert.ToString(odr["OccId"]));
+                        oItem.Add("MenuId", Convert.ToString(odr["MenuId"]));
+                        oItem.Add("MenuType", Convert.ToString(odr["MenuType"]));
+                        Menu.Add(oItem);
                     }
 
                     list.Add("Menu", Menu);
@@ -327,12 +327,12 @@ namespace Event
                     var Drink = new List<Dictionary<string, string>>();
                     foreach (DataRow odr in oDTDrink.Rows)
                     {
-                        Dictionary<string, string> oState = new Dictionary<string, string>();
-                        oState.Add("OccDrinkId", Convert.ToString(odr["OccDrinkId"]));
-                        oState.Add("OccId", Convert.ToString(odr["OccId"]));
-                        oState.Add("DrinkId", Convert.ToString(odr["DrinkId"]));
-                        oState.Add("DrinkType", Convert.ToString(odr["DrinkType"]));
-                        Drink.Add(oState);
+                        Dictionary<string, string> oItem = new Dictionary<string, string>();
+                        oItem.Add("OccDrinkId", Convert.ToString(odr["OccDrinkId"]));
+                        oItem.Add("OccId", Convert.ToString(odr["OccId"]));
+                        oItem.Add("DrinkId", Convert.ToString(odr["DrinkId"]));
+                        oItem.Add("DrinkType", Convert.ToString(odr["DrinkType"]));
+                        Drink.Add(oItem);
                     }
 
                     list.Add("Drink", Drink);
@@ -352,23 +352,23 @@ namespace Event
                     var DressM = new List<Dictionary<string, string>>();
                     foreach (DataRow odr in oDTDressM.Rows)
                     {
-                        Dictionary<string, string> oState = new Dictionary<string, string>();
-                        oState.Add("OccDressId", Convert.ToString(odr["OccDressId"]));
-                        oState.Add("OccId", Convert.ToString(odr["OccId"]));
-                        oState.Add("DressCodeId", Convert.ToString(odr["DressCodeId"]));
-                        oState.Add("DressCode", Convert.ToString(odr["DressCode"]));
-                        DressM.Add(oState);
+                        Dictionary<string, string> oItem = new Dictionary<string, string>();
+                        oItem.Add("OccDressId", Convert.ToString(odr["OccDressId"]));
+                        oItem.Add("OccId", Convert.ToString(odr["OccId"]));
+                        oItem.Add("DressCodeId", Convert.ToString(odr["DressCodeId"]));
+                        oItem.Add("DressCode", Convert.ToString(odr["DressCode"]));
+                        DressM.Add(oItem);
                     }
 
                     var DressW = new List<Dictionary<string, string>>();
                     foreach (DataRow odr in oDTDressW.Rows)
                     {
-                        Dictionary<string, string> oState = new Dictionary<string, string>();
-                        oState.Add("OccDressId", Convert.ToString(odr["OccDressId"]));
-                        oState.Add("OccId", Convert.ToString(odr["OccId"]));
-                        oState.Add("DressCodeId", Convert.ToString(odr["DressCodeId"]));
-                        oState.Add("DressCode", Convert.ToString(odr["DressCode"]));
-                        DressW.Add(oState);
+                        Dictionary<string, string> oItem = new Dictionary<string, string>();
+                        oItem.Add("OccDressId", Convert.ToString(odr["OccDressId"]));
+                        oItem.Add("OccId", Convert.ToString(odr["OccId"]));
+                        oItem.Add("DressCodeId", Convert.ToString(odr["DressCodeId"]));
+                        oItem.Add("DressCode", Convert.ToString(odr["DressCode"]));
+                        DressW.Add(oItem);
                     }
 
                     list.Add("Man", DressM);
@@ -383,13 +383,13 @@ namespace Event
                     var MyMenu = new List<Dictionary<string, string>>();
                     foreach (DataRow odr in oDTMyMenu.Rows)
                     {
-                        Dictionary<string, string> oState = new Dictionary<string, string>();
-                        oState.Add("GuestOccId", Convert.ToString(odr["GuestOccId"]));
-                        oState.Add("GuestId", Convert.ToString(odr["GuestId"]));
-                        oState.Add("OccId", Convert.ToString(odr["OccId"]));
-                        oState.Add("MenuId", Convert.ToString(odr["MenuId"]));
-                        oState.Add("MenuType", Convert.ToString(odr["MenuType"]));
-                        MyMenu.Add(oState);
+                        Dictionary<string, string> oItem = new Dictionary<string, string>();
+                        oItem.Add("GuestOccId", Convert.ToString(odr["GuestOccId"]));
+                        oItem.Add("GuestId", Convert.ToString(odr["GuestId"]));
+                        oItem.Add("OccId", Convert.ToString(odr["OccId"]));
+                        oItem.Add("MenuId", Convert.ToString(odr["MenuId"]));
+                        oItem.Add("MenuType", Convert.ToString(odr["MenuType"]));
+                        MyMenu.Add(oItem);
                     }
 
                     list.Add("MyMenu", MyMenu);
@@ -402,13 +402,13 @@ namespace Event
                     var MyDrink = new List<Dictionary<string, string>>();
                     foreach (DataRow odr in oDTMyDrink.Rows)
                     {
-                        Dictionary<string, string> oState = new Dictionary<string, string>();
-                        oState.Add("GuestOccId", Convert.ToString(odr["GuestOccId"]));
-                        oState.Add("GuestId", Convert.ToString(odr["GuestId"]));
-                        oState.Add("OccId", Convert.ToString(odr["OccId"]));
-                        oState.Add("DrinkId", Convert.ToString(odr["DrinkId"]));
-                        oState.Add("DrinkType", Convert.ToString(odr["DrinkType"]));
-                        MyDrink.Add(oState);
+                        Dictionary<string, string> oItem = new Dictionary<string, string>();
+                        oItem.Add("GuestOccId", Convert.ToString(odr["GuestOccId"]));
+                        oItem.Add("GuestId", Convert.ToString(odr["GuestId"]));
+                        oItem.Add("OccId", Convert.ToString(odr["OccId"]));
+                        oItem.Add("DrinkId", Convert.ToString(odr["DrinkId"]));
+                        oItem.Add("DrinkType", Convert.ToString(odr["DrinkType"]));
+                        MyDrink.Add(oItem);
                     }
 
                     list.Add("MyDrink", MyDrink);
@@ -769,9 +769,9 @@ namespace Event
                     int DrinkId = Convert.ToInt32(odr["DrinkId"]);
                     string lDrinkType = Convert.ToString(odr["DrinkType"]);
 
-                    Dictionary<string, string> oState = new Dictionary<string, string>();
-                    oState.Add("DrinkId", Convert.ToString(odr["DrinkId"]));
-                    oState.Add("DrinkType", Convert.ToString(odr["DrinkType"]));
+                    Dictionary<string, string> oItem = new Dictionary<string, string>();
+                    oItem.Add("DrinkId", Convert.ToString(odr["DrinkId"]));
+                    oItem.Add("DrinkType", Convert.ToString(odr["DrinkType"]));
 
                     DataRow[] lRows;
                     lRows = oDTDrink.Select("DrinkId='" + DrinkId + "'");
@@ -779,14 +779,14 @@ namespace Event
 
                     if (lRows.Length != 0)
                     {
-                        oState.Add("SelectedFlag", Convert.ToString(1));
+                        oItem.Add("SelectedFlag", Convert.ToString(1));
                     }
                     else
                     {
-                        oState.Add("SelectedFlag", Convert.ToString(0));
+                        oItem.Add("SelectedFlag", Convert.ToString(0));
                     }
 
-                    Drinks.Add(oState);
+                    Drinks.Add(oItem);
                 }
 
 
